@@ -1,0 +1,254 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Keeps up to maxPedestrianCount pedestrians near the player, checking every checkFrequency
+/// seconds and spawning only where the camera cannot see.
+/// </summary>
+[Serializable]
+[AddComponentMenu("Truck License/Gamelogic/Pedestrian Manager")]
+public class PedestrianManager : MonoBehaviour
+{
+	public GameObject[] prefabs;
+
+	public UnityScript.Lang.Array pedestrians;
+
+	public int maxPedestrianCount;
+
+	public int maxSimultaneousSpawn;
+
+	public float minSphereDistance;
+
+	public float maxSphereDistance;
+
+	public float sphereRadius;
+
+	public float minPlayerDistance;
+
+	public float maxPlayerDistance;
+
+	public float despawnDistance;
+
+	public float checkFrequency;
+
+	private float checkTimer;
+
+	public PedestrianManager()
+	{
+		pedestrians = new UnityScript.Lang.Array();
+		minSphereDistance = 20f;
+		maxSphereDistance = 100f;
+		sphereRadius = 100f;
+		minPlayerDistance = 80f;
+		maxPlayerDistance = 200f;
+		despawnDistance = 200f;
+		checkFrequency = 10f;
+	}
+
+	public virtual void Start()
+	{
+		if (typeof(GlobalVariables) != null)
+		{
+			GlobalVariables.SetPedestrianManager((PedestrianManager)((Component)this).gameObject.GetComponent(typeof(PedestrianManager)));
+		}
+		// Pedestrians already placed in the scene count toward the limit and can be despawned like
+		// spawned ones.
+		pedestrians = (UnityScript.Lang.Array)(System.Array)GameObject.FindGameObjectsWithTag("Pedestrian");
+	}
+
+	/// <summary>
+	/// Counts are zeroed on level load, so nothing spawns until the scene sets new limits.
+	/// </summary>
+	public virtual void OnLevelWasLoaded(int level)
+	{
+		maxPedestrianCount = 0;
+		maxSimultaneousSpawn = 0;
+	}
+
+	public virtual void Update()
+	{
+		if (!(checkTimer <= Time.fixedTime))
+		{
+			return;
+		}
+		// Checks run at most once per checkFrequency seconds, 10 by default.
+		checkTimer = Time.fixedTime + checkFrequency;
+		if (pedestrians.length < maxPedestrianCount)
+		{
+			SpawnPedestrians(maxPedestrianCount - pedestrians.length);
+		}
+		RemoveFarPedestrians();
+	}
+
+	public virtual void OnDestroy()
+	{
+		if (typeof(GlobalVariables) != null)
+		{
+			GlobalVariables.SetPedestrianManager((PedestrianManager)null);
+		}
+	}
+
+	public virtual void SpawnPedestrians(int count)
+	{
+		// Spawning is capped per check, e.g. 7 missing with maxSimultaneousSpawn 3 spawns at most
+		// 3.
+		if (count > maxSimultaneousSpawn)
+		{
+			count = maxSimultaneousSpawn;
+		}
+		UnityScript.Lang.Array spawnPoints = FindSpawnPoints(count);
+		if (spawnPoints == null)
+		{
+			return;
+		}
+		foreach (GameObject item in spawnPoints)
+		{
+			GameObject current = item;
+			SpawnPedestrian(current);
+		}
+	}
+
+	public virtual void SpawnPedestrian(GameObject sp)
+	{
+		if (!(bool)sp || prefabs.Length == 0)
+		{
+			return;
+		}
+		int randomRange = UnityEngine.Random.Range(0, prefabs.Length);
+		GameObject gameObject = prefabs[randomRange];
+		// Raises the pedestrian 0.25 units above the waypoint.
+		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(gameObject, sp.transform.position + new Vector3(0f, 0.25f, 0f), sp.transform.rotation);
+		pedestrians.Push(obj);
+	}
+
+	public virtual UnityScript.Lang.Array FindSpawnPoints(int count)
+	{
+		GameObject vehicle = ((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).vehicle;
+		// The search sphere is centred ahead of the vehicle at twice its speed, clamped to
+		// 20..100, e.g. speed 30 gives 60.
+		float num = ((Vehicle)vehicle.GetComponent(typeof(Vehicle))).currentSpeed * 2;
+		if (!(num >= minSphereDistance))
+		{
+			num = minSphereDistance;
+		}
+		if (!(num <= maxSphereDistance))
+		{
+			num = maxSphereDistance;
+		}
+		Vector3 val = vehicle.transform.position + vehicle.transform.forward * num;
+		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
+		Collider[] array2 = Physics.OverlapSphere(val, sphereRadius);
+		Collider[] array3 = array2;
+		foreach (Collider collider in array3)
+		{
+			float num2;
+			if (collider.tag != "CivilianWaypoint")
+			{
+				continue;
+			}
+			num2 = Vector3.Distance(vehicle.transform.position, ((Component)collider).transform.position);
+			// Keeps only waypoints strictly between minPlayerDistance and maxPlayerDistance from
+			// the vehicle, 80..200 by default.
+			if (!(num2 <= minPlayerDistance) && !(num2 >= maxPlayerDistance))
+			{
+				GameObject gameObject = ((Component)collider).gameObject;
+				array.Push((object)gameObject);
+			}
+		}
+		if (array.length == 0)
+		{
+			return null;
+		}
+		// Shuffled so the first count points picked differ between checks.
+		randomizeArray(array);
+		int found = 0;
+		UnityScript.Lang.Array result = new UnityScript.Lang.Array();
+		foreach (GameObject spawnPoint in array)
+		{
+			float distance = Vector3.Distance(((Component)Camera.main).transform.position, spawnPoint.transform.position);
+			Plane[] planes = GeometryUtility.CalculateFrustumPlanes(Camera.main);
+			// A point inside the camera frustum is used only when a raycast hits something short
+			// of it, meaning it is hidden behind geometry.
+			if (GeometryUtility.TestPlanesAABB(planes, spawnPoint.collider.bounds))
+			{
+				RaycastHit hitInfo = default(RaycastHit);
+				Vector3 normalized = (spawnPoint.transform.position - ((Component)Camera.main).transform.position).normalized;
+				if (!Physics.Raycast(((Component)Camera.main).transform.position, normalized, out hitInfo, distance - 1f))
+				{
+					continue;
+				}
+			}
+			result.Push((object)spawnPoint);
+			found++;
+			if (found >= count)
+			{
+				break;
+			}
+		}
+		return result;
+	}
+
+	public virtual void RemoveFarPedestrians()
+	{
+		// Walks backwards so RemoveAt does not shift entries not yet visited.
+		for (int num = pedestrians.length - 1; num >= 0; num--)
+		{
+			GameObject gameObject = (GameObject)pedestrians[num];
+			float num2 = Vector3.Distance(((Component)Camera.main).transform.position, gameObject.transform.position);
+			// Pedestrians beyond despawnDistance from the camera, 200 by default, are destroyed
+			// and removed from the list.
+			if (!(num2 <= despawnDistance))
+			{
+				UnityEngine.Object.Destroy((UnityEngine.Object)pedestrians[num]);
+				((System.Collections.CollectionBase)pedestrians).RemoveAt(num);
+			}
+		}
+	}
+
+	public virtual void RemoveAll()
+	{
+		int num = 0;
+		foreach (GameObject gameObject in pedestrians)
+		{
+			UnityEngine.Object.Destroy((UnityEngine.Object)pedestrians[num]);
+			num++;
+		}
+		pedestrians = new UnityScript.Lang.Array();
+	}
+
+	public virtual void RemovePedestrian(GameObject p)
+	{
+		for (int num = pedestrians.length - 1; num >= 0; num--)
+		{
+			GameObject gameObject = (GameObject)pedestrians[num];
+			if ((UnityEngine.Object)p == (UnityEngine.Object)gameObject)
+			{
+				UnityEngine.Object.Destroy((UnityEngine.Object)pedestrians[num]);
+				((System.Collections.CollectionBase)pedestrians).RemoveAt(num);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Each slot swaps with a random slot at or after it, giving an even shuffle; Random.Range with
+	/// ints excludes the upper bound.
+	/// </summary>
+	public virtual void randomizeArray(UnityScript.Lang.Array arr)
+	{
+		for (int num = 0; num < arr.length; num++)
+		{
+			swap(arr, num, UnityEngine.Random.Range(num, arr.length));
+		}
+	}
+
+	public virtual void swap(UnityScript.Lang.Array arr, int id1, int id2)
+	{
+		object obj = arr[id1];
+		arr[id1] = arr[id2];
+		arr[id2] = obj;
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+
+[AddComponentMenu("Truck License/Trailer/Trailer")]
+[Serializable]
+public class Trailer : MonoBehaviour
+{
+    public Transform centerOfMass;
+    public Transform anchor;
+    public bool disableCrash;
+    public GameObject[] brakeLights;
+    public bool crashed;
+    public GameObject owner;
+
+    public virtual void Start()
+    {
+        // localPosition is used as the rigidbody's centre of mass, so the marker should be a
+        // direct child of the trailer.
+        if (this.centerOfMass)
+            this.rigidbody.centerOfMass = this.centerOfMass.localPosition;
+        GameObject[] gameObjectArray = this.brakeLights;
+        int index = 0;
+        for (int index2 = gameObjectArray.Length; index < index2; ++index)
+            gameObjectArray[index].renderer.enabled = false;
+    }
+
+    public virtual void OnCollisionEnter(Collision collision)
+    {
+        ContactPoint[] contactPointArray = collision.contacts;
+        int index = 0;
+        for (int index2 = contactPointArray.Length; index < index2; ++index)
+        {
+            // A contact counts as a crash only if neither collider is a wheel and the relative
+            // speed exceeds 5. crashed is never cleared here.
+            if (!contactPointArray[index].thisCollider.GetComponent(typeof (WheelCollider)) && !contactPointArray[index].otherCollider.GetComponent(typeof (WheelCollider)) && !this.crashed && (double) collision.relativeVelocity.magnitude > 5.0)
+            {
+                this.crashed = true;
+                break;
+            }
+        }
+    }
+}

@@ -1,0 +1,265 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Keeps up to maxVehicleCount AI vehicles near the player, checking every checkFrequency seconds
+/// and spawning only where the camera cannot see.
+/// </summary>
+[Serializable]
+[AddComponentMenu("Truck License/Gamelogic/Vehicle Manager")]
+public class VehicleManager : MonoBehaviour
+{
+	public GameObject[] prefabs;
+
+	public UnityScript.Lang.Array vehicles;
+
+	public int maxVehicleCount;
+
+	public int maxSimultaneousSpawn;
+
+	public float minSphereDistance;
+
+	public float maxSphereDistance;
+
+	public float sphereRadius;
+
+	public float minPlayerDistance;
+
+	public float maxPlayerDistance;
+
+	public float despawnDistance;
+
+	public float checkFrequency;
+
+	private float checkTimer;
+
+	public VehicleManager()
+	{
+		vehicles = new UnityScript.Lang.Array();
+		minSphereDistance = 20f;
+		maxSphereDistance = 100f;
+		sphereRadius = 150f;
+		minPlayerDistance = 80f;
+		maxPlayerDistance = 200f;
+		despawnDistance = 200f;
+		checkFrequency = 5f;
+	}
+
+	public virtual void Start()
+	{
+		if (typeof(GlobalVariables) != null)
+		{
+			GlobalVariables.SetVehicleManager((VehicleManager)((Component)this).gameObject.GetComponent(typeof(VehicleManager)));
+		}
+		// AI vehicles already in the scene count toward the limit and can be despawned.
+		vehicles = (UnityScript.Lang.Array)(System.Array)GameObject.FindGameObjectsWithTag("AI");
+	}
+
+	/// <summary>
+	/// Counts are zeroed on level load, so nothing spawns until the scene sets new limits.
+	/// </summary>
+	public virtual void OnLevelWasLoaded(int level)
+	{
+		maxVehicleCount = 0;
+		maxSimultaneousSpawn = 0;
+	}
+
+	public virtual void Update()
+	{
+		if (!(checkTimer <= Time.fixedTime))
+		{
+			return;
+		}
+		// Checks run at most once per checkFrequency seconds, 5 by default.
+		checkTimer = Time.fixedTime + checkFrequency;
+		if (vehicles.length < maxVehicleCount)
+		{
+			SpawnVehicles(maxVehicleCount - vehicles.length);
+		}
+		RemoveFarVehicles();
+	}
+
+	public virtual void OnDestroy()
+	{
+		if (typeof(GlobalVariables) != null)
+		{
+			GlobalVariables.SetVehicleManager((VehicleManager)null);
+		}
+	}
+
+	public virtual void SpawnVehicles(int count)
+	{
+		// Spawning is capped per check, e.g. 4 missing with maxSimultaneousSpawn 2 spawns at most
+		// 2.
+		if (count > maxSimultaneousSpawn)
+		{
+			count = maxSimultaneousSpawn;
+		}
+		UnityScript.Lang.Array spawnPoints = FindSpawnPoints(count);
+		if (spawnPoints == null)
+		{
+			return;
+		}
+		foreach (GameObject item in spawnPoints)
+		{
+			GameObject current = item;
+			SpawnVehicle(current);
+		}
+	}
+
+	public virtual void SpawnVehicle(GameObject sp)
+	{
+		if (!(bool)sp || prefabs.Length == 0)
+		{
+			return;
+		}
+		int randomRange = UnityEngine.Random.Range(0, prefabs.Length);
+		GameObject gameObject = prefabs[randomRange];
+		// Drops the vehicle to the bottom of the spawn collider plus 0.25, e.g. a collider 4 high
+		// lowers it by 1.75.
+		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(gameObject, sp.transform.position - new Vector3(0f, sp.collider.bounds.size.y / 2 - 0.25f, 0f), sp.transform.rotation);
+		vehicles.Push(obj);
+	}
+
+	public virtual UnityScript.Lang.Array FindSpawnPoints(int count)
+	{
+		GameObject vehicle = ((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).vehicle;
+		// The search sphere is centred ahead of the player at twice its speed, clamped to 20..100,
+		// inside a radius of 150.
+		float num = ((Vehicle)vehicle.GetComponent(typeof(Vehicle))).currentSpeed * 2;
+		if (!(num >= minSphereDistance))
+		{
+			num = minSphereDistance;
+		}
+		if (!(num <= maxSphereDistance))
+		{
+			num = maxSphereDistance;
+		}
+		Vector3 val = vehicle.transform.position + vehicle.transform.forward * num;
+		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
+		Collider[] array2 = Physics.OverlapSphere(val, sphereRadius);
+		Collider[] array3 = array2;
+		foreach (Collider collider in array3)
+		{
+			float num2;
+			if (collider.tag != "VehicleSpawnPoint")
+			{
+				continue;
+			}
+			num2 = Vector3.Distance(vehicle.transform.position, ((Component)collider).transform.position);
+			// Keeps only spawn points strictly between 80 and 200 units from the player by
+			// default.
+			if (!(num2 <= minPlayerDistance) && !(num2 >= maxPlayerDistance))
+			{
+				GameObject gameObject = ((Component)collider).gameObject;
+				array.Push((object)gameObject);
+			}
+		}
+		if (array.length == 0)
+		{
+			return null;
+		}
+		randomizeArray(array);
+		int found = 0;
+		UnityScript.Lang.Array result = new UnityScript.Lang.Array();
+		foreach (GameObject spawnPoint in array)
+		{
+			TriggerArea area = (TriggerArea)spawnPoint.GetComponent(typeof(TriggerArea));
+			// Skips spawn points whose trigger area already holds an AI vehicle or the player, so
+			// spawned vehicles do not overlap.
+			if (area.aiCount != 0 || area.playerCount != 0)
+			{
+				continue;
+			}
+			float distance = Vector3.Distance(((Component)Camera.main).transform.position, spawnPoint.transform.position);
+			Plane[] planes = GeometryUtility.CalculateFrustumPlanes(Camera.main);
+			// A point inside the camera frustum is used only when a raycast hits something before
+			// reaching it.
+			if (GeometryUtility.TestPlanesAABB(planes, spawnPoint.collider.bounds))
+			{
+				RaycastHit hitInfo = default(RaycastHit);
+				Vector3 normalized = (spawnPoint.transform.position - ((Component)Camera.main).transform.position).normalized;
+				if (!Physics.Raycast(((Component)Camera.main).transform.position, normalized, out hitInfo, distance))
+				{
+					continue;
+				}
+			}
+			result.Push((object)spawnPoint);
+			found++;
+			if (found >= count)
+			{
+				break;
+			}
+		}
+		return result;
+	}
+
+	public virtual void RemoveFarVehicles()
+	{
+		// Walks backwards so RemoveAt does not shift entries not yet visited; destroyed entries
+		// are skipped.
+		for (int num = vehicles.length - 1; num >= 0; num--)
+		{
+			GameObject gameObject = (GameObject)vehicles[num];
+			if ((bool)gameObject)
+			{
+				float num2 = Vector3.Distance(((Component)Camera.main).transform.position, gameObject.transform.position);
+				if (!(num2 <= despawnDistance))
+				{
+					UnityEngine.Object.Destroy((UnityEngine.Object)vehicles[num]);
+					((System.Collections.CollectionBase)vehicles).RemoveAt(num);
+				}
+			}
+		}
+	}
+
+	public virtual void RemoveAll()
+	{
+		int num = 0;
+		foreach (GameObject gameObject in vehicles)
+		{
+			if ((bool)gameObject)
+			{
+				UnityEngine.Object.Destroy((UnityEngine.Object)vehicles[num]);
+			}
+			num++;
+		}
+		vehicles = new UnityScript.Lang.Array();
+	}
+
+	public virtual void RemoveVehicle(GameObject v)
+	{
+		for (int num = vehicles.length - 1; num >= 0; num--)
+		{
+			GameObject gameObject = (GameObject)vehicles[num];
+			if ((UnityEngine.Object)v == (UnityEngine.Object)gameObject)
+			{
+				UnityEngine.Object.Destroy((UnityEngine.Object)vehicles[num]);
+				((System.Collections.CollectionBase)vehicles).RemoveAt(num);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Each slot swaps with a random slot at or after it; Random.Range with ints excludes the upper
+	/// bound.
+	/// </summary>
+	public virtual void randomizeArray(UnityScript.Lang.Array arr)
+	{
+		for (int num = 0; num < arr.length; num++)
+		{
+			swap(arr, num, UnityEngine.Random.Range(num, arr.length));
+		}
+	}
+
+	public virtual void swap(UnityScript.Lang.Array arr, int id1, int id2)
+	{
+		object obj = arr[id1];
+		arr[id1] = arr[id2];
+		arr[id2] = obj;
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,200 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using Boo.Lang.Runtime.DynamicDispatching;
+using Boo.Lang.Runtime.DynamicDispatching.Handlers;
+using UnityEngine;
+using UnityScript.Lang;
+#pragma warning disable 109
+
+[Serializable]
+[AddComponentMenu("Truck License/AI/Pedestrian AI")]
+public class PedestrianAI : MonoBehaviour
+{
+
+	public GameObject waypoint;
+
+	public float speed;
+
+	public bool reverse;
+
+	private bool pathFinished;
+
+	private PedestrianManager pedestrianManager;
+
+	private CharacterController controller;
+
+	public PedestrianAI() : base()
+	{
+		this.speed = 1.1f;
+	}
+
+	public virtual IEnumerator Start()
+	{
+		this.pedestrianManager = GlobalVariables.pedestrianManager;
+		this.controller = (CharacterController)((Component)((Component)this.transform).GetComponent(typeof(CharacterController)));
+		float randomNumber = UnityEngine.Random.Range((float)0, (float)1);
+		{
+			// This is true when the roll is above 0.5, so about half of all pedestrians start by
+			// walking their path backwards.
+			if (1 > (0.5f >= randomNumber ? 1 : 0))
+			{
+				this.reverse = true;
+			}
+		}
+		if (!((UnityEngine.Object)this.waypoint))
+		{
+			this.FindNearestWaypoint();
+		}
+		// A random wait of 0.1 to 0.5 seconds before the looping animation starts, so pedestrians
+		// spawned together don't move in step.
+		yield return new WaitForSeconds(UnityEngine.Random.Range(0.1f, 0.5f));
+		this.animation.Play("Take 001");
+		this.animation["Take 001"].wrapMode = WrapMode.Loop;
+	}
+
+	public virtual void Update()
+	{
+		// Without a waypoint that has a Waypoint component, the pedestrian stands still and
+		// SimpleMove isn't called.
+		if (!((UnityEngine.Object)this.waypoint) || !(bool)((UnityEngine.Object)((Waypoint)this.waypoint.GetComponent(typeof(Waypoint)))))
+		{
+			return;
+		}
+		Waypoint thisWaypoint = (Waypoint)this.waypoint.GetComponent(typeof(Waypoint));
+		var distanceToWaypoint = Vector3.Distance(((Component)this).transform.position, this.waypoint.transform.position);
+		{
+			if (1 > (distanceToWaypoint >= thisWaypoint.range ? 1 : 0))
+			{
+				this.FindWaypoint();
+			}
+		}
+		// FindWaypoint clears the waypoint when the marker has no links in either direction.
+		if (!((UnityEngine.Object)this.waypoint))
+		{
+			return;
+		}
+		this.LookAtWaypoint();
+		// SimpleMove applies gravity itself and takes speed in units per second, so deltaTime
+		// isn't applied here.
+		controller.SimpleMove(((Component)this).transform.forward * this.speed);
+	}
+
+	private void LookAtWaypoint()
+	{
+		var difference = this.waypoint.transform.position;
+		Vector3 targetDir;
+		Vector3 newDir;
+		float ownHeight = ((Component)this).transform.position.y;
+		// This moves the waypoint marker itself to this pedestrian's height. targetDir uses the
+		// copy taken before the move.
+		var levelledPosition = this.waypoint.transform.position;
+		levelledPosition.y = ownHeight;
+		this.waypoint.transform.position = levelledPosition;
+		targetDir = difference - ((Component)this).transform.position;
+		// The turn is blended over several frames. At 60 fps the blend factor is about 0.17.
+		newDir = Vector3.Lerp(((Component)this).transform.forward, targetDir.normalized, UnityEngine.Time.deltaTime * 10);
+		{
+			// Blending between almost opposite directions gives a near-zero vector, so the code
+			// snaps to the target direction to give LookAt a usable heading.
+			if (1 > (newDir.magnitude >= 0.05f ? 1 : 0))
+			{
+				newDir = targetDir.normalized;
+			}
+		}
+		((Component)this).transform.LookAt(((Component)this).transform.position + newDir);
+	}
+
+	/// <summary>
+	/// Follows prevWaypoints when reversing and nextWaypoints otherwise, and flips direction at a
+	/// dead end. If the randomly picked entry is null, it returns false, keeps the current waypoint
+	/// and tries again next frame.
+	/// </summary>
+	private bool FindWaypoint()
+	{
+		Waypoint findWaypoint = (Waypoint)this.waypoint.GetComponent(typeof(Waypoint));
+		GameObject[] countWaypoints = null;
+		{
+			if (this.reverse)
+			{
+				countWaypoints = findWaypoint.prevWaypoints;
+				if (Extensions.get_length(countWaypoints) == 0)
+				{
+					this.reverse = false;
+					countWaypoints = findWaypoint.nextWaypoints;
+				}
+			}
+			else
+			{
+				countWaypoints = findWaypoint.nextWaypoints;
+				if (Extensions.get_length(countWaypoints) == 0)
+				{
+					this.reverse = true;
+					countWaypoints = findWaypoint.prevWaypoints;
+				}
+			}
+		}
+		{
+			if (Extensions.get_length(countWaypoints) == 0)
+			{
+				this.waypoint = null;
+			}
+			else
+			{
+				// The int overload excludes the maximum, so the index is 0 to length-1.
+				int waypointChance = UnityEngine.Random.Range(0, Extensions.get_length(countWaypoints));
+				int tempCounter = 0;
+				foreach (GameObject waypointObj in countWaypoints)
+				{
+					{
+						if (tempCounter == waypointChance || tempCounter == Extensions.get_length(countWaypoints))
+						{
+							if ((UnityEngine.Object)waypointObj != (UnityEngine.Object)null)
+							{
+								this.waypoint = waypointObj;
+								return (UnityEngine.Object)this.waypoint != (UnityEngine.Object)null;
+							}
+						}
+					}
+					tempCounter += 1;
+				}
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// If no tagged waypoint is nearer than 10000 units, the current waypoint is left unchanged.
+	/// </summary>
+	public virtual void FindNearestWaypoint()
+	{
+		GameObject[] foundWaypoints = null;
+		foundWaypoints = (GameObject.FindGameObjectsWithTag("CivilianWaypoint"));
+		float nearestDistance = 10000;
+		GameObject nearestWaypoint = null;
+		foreach (GameObject gameObject in foundWaypoints)
+		{
+			float distanceBetween = Vector3.Distance(((Component)this).transform.position, gameObject.transform.position);
+			{
+				// The comparison is strict, so on a tie the waypoint found first wins.
+				if (1 > (distanceBetween >= nearestDistance ? 1 : 0))
+				{
+					nearestWaypoint = gameObject.gameObject;
+					nearestDistance = distanceBetween;
+				}
+			}
+		}
+		{
+			if ((bool)((UnityEngine.Object)nearestWaypoint))
+			{
+				this.waypoint = nearestWaypoint;
+			}
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,402 @@
+using System;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using Boo.Lang.Runtime.DynamicDispatching;
+using Boo.Lang.Runtime.DynamicDispatching.Handlers;
+using UnityEngine;
+using UnityScript.Lang;
+#pragma warning disable 109
+
+[Serializable]
+[AddComponentMenu("Truck License/AI/Vehicle AI")]
+public class VehicleAI : MonoBehaviour
+{
+
+	private Vehicle vehicleScript;
+
+	public GameObject frontRaycastPoint;
+
+	public GameObject rearRaycastPoint;
+
+	public float minRaycastDistance;
+
+	public float maxRaycastDistance;
+
+	public LayerMask raycastLayers;
+
+	public bool pathBlocked;
+
+	private bool pathFinished;
+
+	public float checkPathFrequency;
+
+	public float checkPathTimer;
+
+	public GameObject waypoint;
+
+	public float waypointSpeed;
+
+	public bool moveOnStart;
+
+	private float plannedThrottle;
+
+	private bool plannedBraking;
+
+	private float plannedSteering;
+
+	private float planningDelay;
+
+	public GameObject checkTrafficLight;
+
+	public int tlStatus;
+
+	private VehicleManager vehicleManager;
+
+	public VehicleAI() : base()
+	{
+		this.minRaycastDistance = 1;
+		this.maxRaycastDistance = 10;
+		// A mask of -1 includes every layer. A tlStatus of -1 means no working traffic light is
+		// being watched.
+		this.raycastLayers = -1;
+		this.checkPathFrequency = 0.3f;
+		this.moveOnStart = true;
+		this.tlStatus = -1;
+	}
+
+	public virtual void Start()
+	{
+		this.vehicleScript = (Vehicle)((Component)((Component)this.transform).GetComponent(typeof(Vehicle)));
+		this.vehicleManager = GlobalVariables.vehicleManager;
+		{
+			if (!((UnityEngine.Object)this.waypoint))
+			{
+				this.FindNearestWaypoint();
+			}
+		}
+	}
+
+	public virtual void Update()
+	{
+		// Without a Vehicle component the AI issues no controls.
+		if ((UnityEngine.Object)this.vehicleScript == (UnityEngine.Object)null)
+		{
+			return;
+		}
+		{
+			// Once there is no waypoint, or the path is finished, the vehicle holds straight with
+			// the brake on.
+			if ((UnityEngine.Object)this.waypoint != (UnityEngine.Object)null && 1 > (this.pathFinished ? 1 : 0))
+			{
+				this.NavigateTowardsWaypoint();
+				{
+					// Raycasts and the light check run at most once every checkPathFrequency
+					// seconds (0.3 by default), not every frame.
+					if (1 > (this.checkPathTimer >= Time.fixedTime ? 1 : 0))
+					{
+						this.CheckPath();
+						this.checkPathTimer = Time.fixedTime + this.checkPathFrequency;
+					}
+				}
+				{
+					// When blocked, the planned throttle and brake are overridden, but the
+					// steering last applied is kept.
+					if (1 > (this.pathBlocked ? 1 : 0))
+					{
+						this.vehicleScript.SetSteer(this.plannedSteering);
+						this.vehicleScript.SetThrottle(this.plannedThrottle);
+						this.vehicleScript.SetBrake(this.plannedBraking);
+					}
+					else
+					{
+						this.vehicleScript.SetThrottle(0);
+						this.vehicleScript.SetBrake(true);
+					}
+				}
+			}
+			else
+			{
+				this.vehicleScript.SetSteer(0);
+				this.vehicleScript.SetThrottle(0);
+				this.vehicleScript.SetBrake(true);
+			}
+		}
+	}
+
+	private void NavigateTowardsWaypoint()
+	{
+		bool forward = true;
+		// After a reversing manoeuvre starts, the plan is frozen for 1.5 seconds so the vehicle
+		// can back up before replanning.
+		if (Time.fixedTime >= this.planningDelay)
+		{
+			{
+				if (this.pathFinished)
+				{
+					{
+						if ((bool)((UnityEngine.Object)this.vehicleManager))
+						{
+							this.vehicleManager.RemoveVehicle(((Component)this).gameObject);
+						}
+						else
+						{
+							UnityEngine.Object.Destroy(((Component)this).gameObject);
+						}
+					}
+				}
+				Waypoint thisWaypoint = (Waypoint)this.waypoint.GetComponent(typeof(Waypoint));
+				var distanceToWaypoint = Vector3.Distance(((Component)this).transform.position, this.waypoint.transform.position);
+				{
+					// On reaching the waypoint's range, the vehicle moves to the next one. With no
+					// next one it is removed through the manager, or destroyed if there is no
+					// manager.
+					if (1 > (distanceToWaypoint >= thisWaypoint.range ? 1 : 0))
+					{
+						{
+							if (1 > (this.FindWaypoint() ? 1 : 0))
+							{
+								{
+									if ((bool)((UnityEngine.Object)this.vehicleManager))
+									{
+										this.vehicleManager.RemoveVehicle(((Component)this).gameObject);
+									}
+									else
+									{
+										UnityEngine.Object.Destroy(((Component)this).gameObject);
+									}
+								}
+							}
+						}
+					}
+					else
+					{
+						// Direction to the waypoint in local space, flattened. The angle is 0
+						// straight ahead and 180 directly behind.
+						Vector3 targetLocalPos = ((Component)this).transform.InverseTransformPoint(this.waypoint.transform.position).normalized;
+						targetLocalPos.y = 0;
+						float targetAngle = Vector3.Angle(Vector3.forward, targetLocalPos);
+						// For reverse waypoints the angle is measured from the rear.
+						if (thisWaypoint.reverse == forward)
+						{
+							targetAngle = 180 - targetAngle;
+						}
+						{
+							// Inside the current steering range the vehicle drives on. Otherwise
+							// it backs up with opposite lock. Example: a range of 30 with the
+							// target 45 degrees to the right means reversing.
+							if (1 > (targetAngle >= this.vehicleScript.currentSteerRatio ? 1 : 0))
+							{
+								this.plannedSteering = targetLocalPos.x;
+								this.plannedThrottle = 1;
+							}
+							else
+							{
+								this.plannedSteering = -targetLocalPos.x;
+								this.plannedThrottle = -1;
+								this.planningDelay = Time.fixedTime + 1.5f;
+							}
+						}
+						if (thisWaypoint.reverse == forward)
+						{
+							this.plannedThrottle *= -1;
+						}
+						{
+							// Only above a currentSpeed of 10: if the vehicle is moving against
+							// the planned throttle, it brakes first and the delay is cleared so it
+							// replans next frame.
+							if (1 > (10 >= this.vehicleScript.currentSpeed ? 1 : 0))
+							{
+								{
+									if ((this.vehicleScript.currentVelocity < -0.1f && this.plannedThrottle > 0) || (this.vehicleScript.currentVelocity > 0.1f && this.plannedThrottle < 0))
+									{
+										this.plannedBraking = true;
+										this.planningDelay = 0;
+									}
+									else
+									{
+										this.plannedBraking = false;
+									}
+								}
+							}
+							else
+							{
+								this.plannedBraking = false;
+							}
+						}
+						{
+							// Speed cap: above waypointSpeed the vehicle coasts, and above 125% it
+							// brakes. With a waypointSpeed of 40, it coasts above 40 and brakes
+							// above 50.
+							if (!this.plannedBraking && this.vehicleScript.currentSpeed > this.waypointSpeed)
+							{
+								this.plannedThrottle = 0;
+								{
+									if (1 > (this.waypointSpeed * 1.25f >= this.vehicleScript.currentSpeed ? 1 : 0))
+									{
+										this.plannedBraking = true;
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+	}
+
+	private void CheckPath()
+	{
+		{
+			// A red-type status (0 or 3) on a working light blocks the path and skips the
+			// raycasts.
+			if ((UnityEngine.Object)this.checkTrafficLight != (UnityEngine.Object)null && (UnityEngine.Object)((TrafficLight)this.checkTrafficLight.GetComponent(typeof(TrafficLight))) != (UnityEngine.Object)null && !((TrafficLight)this.checkTrafficLight.GetComponent(typeof(TrafficLight))).outOfOrder)
+			{
+				this.tlStatus = ((TrafficLight)this.checkTrafficLight.GetComponent(typeof(TrafficLight))).status;
+				{
+					if (this.tlStatus == 0 || this.tlStatus == 3)
+					{
+						{
+							this.pathBlocked = true;
+							return;
+						}
+					}
+				}
+				this.pathBlocked = false;
+			}
+			else
+			{
+				this.tlStatus = -1;
+			}
+		}
+		Vector3 startPoint = default(Vector3);
+		Vector3 leftPoint = default(Vector3);
+		Vector3 rightPoint = default(Vector3);
+		Vector3 rayDirection = default(Vector3);
+		// Ray length is the rigidbody speed clamped to [min, max]. With defaults, 25 becomes 10
+		// and 0.3 becomes 1.
+		float vel = this.rigidbody.velocity.magnitude;
+		RaycastHit hit = default(RaycastHit);
+		{
+			// When moving backwards faster than 0.1, the rays are cast from the rear point.
+			if (1 > (this.vehicleScript.currentVelocity >= -0.1f ? 1 : 0))
+			{
+				startPoint = this.rearRaycastPoint.transform.position;
+				// Three parallel rays, 2 units apart sideways, bent towards the current steering.
+				leftPoint = this.rearRaycastPoint.transform.position - ((Component)this).transform.right * 2;
+				rightPoint = this.rearRaycastPoint.transform.position + ((Component)this).transform.right * 2;
+				rayDirection = (Vector3.Normalize(((((Component)this).transform.forward * -1) + (((Component)this).transform.right * this.vehicleScript.steer))));
+			}
+			else
+			{
+				startPoint = this.frontRaycastPoint.transform.position;
+				leftPoint = this.frontRaycastPoint.transform.position - ((Component)this).transform.right * 2;
+				rightPoint = this.frontRaycastPoint.transform.position + ((Component)this).transform.right * 2;
+				rayDirection = (Vector3.Normalize(((((Component)this).transform.forward) + (((Component)this).transform.right * this.vehicleScript.steer))));
+			}
+		}
+		{
+			if (1 > (this.maxRaycastDistance >= vel ? 1 : 0))
+			{
+				vel = this.maxRaycastDistance;
+			}
+			else
+			{
+				if (1 > (vel >= this.minRaycastDistance ? 1 : 0))
+				{
+					vel = this.minRaycastDistance;
+				}
+			}
+		}
+		{
+			if (Physics.Raycast(startPoint, rayDirection, out hit, vel, (int)this.raycastLayers) || Physics.Raycast(leftPoint, rayDirection, out hit, vel, (int)this.raycastLayers) || Physics.Raycast(rightPoint, rayDirection, out hit, vel, (int)this.raycastLayers))
+			{
+				this.pathBlocked = true;
+			}
+			else
+			{
+				this.pathBlocked = false;
+			}
+		}
+	}
+
+	private bool FindWaypoint()
+	{
+		Waypoint findWaypoint = (Waypoint)this.waypoint.GetComponent(typeof(Waypoint));
+		int counter = 0;
+		int randomWaypoint = 0;
+		GameObject[] countWaypoints = null;
+		{
+			if ((UnityEngine.Object)findWaypoint != (UnityEngine.Object)null)
+			{
+				countWaypoints = findWaypoint.nextWaypoints;
+				counter = Extensions.get_length(countWaypoints);
+				randomWaypoint = UnityEngine.Random.Range(0, counter);
+				{
+					// An empty nextWaypoints marks the route finished, so the caller removes the
+					// vehicle.
+					if (1 > (0 != counter ? 1 : 0))
+					{
+						{
+							this.pathFinished = true;
+							return false;
+						}
+					}
+				}
+				int tempCounter = 0;
+				foreach (GameObject waypointObj in findWaypoint.nextWaypoints)
+				{
+					{
+						if (tempCounter == randomWaypoint || tempCounter == counter)
+						{
+							if ((UnityEngine.Object)waypointObj != (UnityEngine.Object)null)
+							{
+								this.waypoint = waypointObj;
+								this.waypointSpeed = ((Waypoint)this.waypoint.GetComponent(typeof(Waypoint))).speed;
+								// Target speed is varied by up to ±10%, so a speed of 50 becomes
+								// 45 to 55.
+								this.waypointSpeed += UnityEngine.Random.Range(-(this.waypointSpeed / 10), this.waypointSpeed / 10);
+								return true;
+							}
+						}
+					}
+					tempCounter += 1;
+				}
+				this.pathFinished = true;
+				return false;
+			}
+		}
+		// A marker without a Waypoint component returns false but leaves pathFinished unset.
+		return false;
+	}
+
+	public virtual void FindNearestWaypoint()
+	{
+		GameObject[] foundWaypoints = null;
+		foundWaypoints = (GameObject.FindGameObjectsWithTag("VehicleWaypoint"));
+		float nearestDistance = 10000f;
+		GameObject nearestWaypoint = null;
+		foreach (GameObject gameObject in foundWaypoints)
+		{
+			float distanceBetween = Vector3.Distance(((Component)this).transform.position, gameObject.transform.position);
+			{
+				if (1 > (distanceBetween >= nearestDistance ? 1 : 0))
+				{
+					nearestWaypoint = gameObject.gameObject;
+					nearestDistance = distanceBetween;
+				}
+			}
+		}
+		{
+			if ((bool)((UnityEngine.Object)nearestWaypoint))
+			{
+				this.waypoint = nearestWaypoint;
+				this.waypointSpeed = ((Waypoint)this.waypoint.GetComponent(typeof(Waypoint))).speed;
+				this.waypointSpeed += UnityEngine.Random.Range(-(this.waypointSpeed / 10), this.waypointSpeed / 10);
+			}
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,38 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class fps : MonoBehaviour
+{
+    public float updateInterval = 0.5f;
+    private float accum;
+    private int frames;
+    private float timeleft;
+
+    public virtual void Start()
+    {
+        // Without a GUIText the component disables itself, and Update never runs.
+        if (!this.guiText)
+        {
+            MonoBehaviour.print((object) "FramesPerSecond needs a GUIText component!");
+            ((Behaviour) this).enabled = false;
+        }
+        else
+            timeleft = this.updateInterval;
+    }
+
+    public virtual void Update()
+    {
+        timeleft -= Time.deltaTime;
+        // timeScale / deltaTime is the momentary frame rate. Thirty frames summing to 1800 display
+        // "60.00".
+        accum += Time.timeScale / Time.deltaTime;
+        ++frames;
+        if ((double) this.timeleft > 0.0)
+            return;
+        this.guiText.text = "" + (accum / (float) frames).ToString("f2");
+        timeleft = updateInterval;
+        accum = 0.0f;
+        frames = 0;
+    }
+}
