@@ -1,0 +1,25 @@
+// Stand-in for the runtime library of the engine's old script compiler (UnityScript.Lang): the
+// dynamic Array and the length extension that the converted scripts call.
+using System.Collections;
+
+namespace UnityScript.Lang
+{
+    public class Array : CollectionBase
+    {
+        public int length { get { return Count; } }
+        public void Push(object item) { List.Add(item); }
+        public object this[int index] { get { return List[index]; } set { List[index] = value; } }
+
+        public static explicit operator Array(System.Array items)
+        {
+            Array array = new Array();
+            foreach (object item in items) array.Push(item);
+            return array;
+        }
+    }
+
+    public static class Extensions
+    {
+        public static int get_length(System.Array array) { return array.Length; }
+    }
+}
