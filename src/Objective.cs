@@ -98,7 +98,7 @@ public class Objective : MonoBehaviour
 		// passes.
 		if (hasTimeLimit && !(timer >= Time.fixedTime))
 		{
-			((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_TRAILER_LOST);
+			((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_TIMEOUT);
 		}
 	}
 

@@ -71,15 +71,28 @@ public abstract class GameTest : IDisposable
         return truck;
     }
 
+    /// <summary>Gives the truck a Carriage with its anchor behind the cab, and makes a trailer for it.</summary>
+    protected static GameObject Trailer(GameObject truck, float z = -4)
+    {
+        Carriage carriage = Add<Carriage>(truck);
+        carriage.anchor = Make("Anchor", truck, 0, 0, -3).transform;
+        GameObject trailer = Make("Trailer", null, 0, 0, z);
+        trailer.tag = "Carriage";
+        Add<Rigidbody>(trailer).isKinematic = true;
+        Add<Collider>(Make("TriggerCollider", trailer));
+        Add<Trailer>(trailer).anchor = Make("Anchor", trailer, 0, 0, z).transform;
+        return trailer;
+    }
+
     protected static WheelCollider Wheel(GameObject vehicle, float x, float z)
     {
         return Add<WheelCollider>(Make("Wheel", vehicle, vehicle.transform.position.x + x, 0, vehicle.transform.position.z + z));
     }
 
     /// <summary>A trigger area as levels place them, reacting to every layer.</summary>
-    protected static TriggerArea Area(string name, float x = 0, float z = 0)
+    protected static TriggerArea Area(string name, GameObject parent = null, float x = 0, float z = 0)
     {
-        GameObject g = Make(name, null, x, 0, z);
+        GameObject g = Make(name, parent, x, 0, z);
         Add<Renderer>(g);
         Add<Collider>(g).size = new Vector3(10, 10, 10);
         TriggerArea area = Add<TriggerArea>(g);
@@ -87,10 +100,52 @@ public abstract class GameTest : IDisposable
         return area;
     }
 
+    /// <summary>The minimap camera with its icon prefabs (green, red, flag), and the ad plugin.</summary>
+    protected static Minimap MinimapAndAds()
+    {
+        Add<AdMobUIManager>(Make("AdvertPlugin"));
+        Minimap minimap = Add<Minimap>(Make("Camera_Minimap"));
+        minimap.icons = new[] { "green", "red", "flag" }.Select(icon => Host.MakePrefab(Make("Icon " + icon))).ToArray();
+        return minimap;
+    }
+
+    /// <summary>A mission object with its objectives, each a child holding its checkpoints.</summary>
+    protected static MissionController Mission(int id, params int[] checkpointsPerObjective)
+    {
+        GameObject mission = Make("Mission " + id);
+        MissionController controller = Add<MissionController>(mission);
+        controller.missionID = id;
+        controller.objectives = checkpointsPerObjective.Select((count, o) =>
+        {
+            Objective objective = Add<Objective>(Make("Objective " + o, mission));
+            objective.objectiveText = "Objective text " + o;
+            objective.objectList = Enumerable.Range(0, count).Select(c => Checkpoint("Checkpoint " + o + "." + c, objective.gameObject).gameObject).ToArray();
+            return objective;
+        }).ToArray();
+        return controller;
+    }
+
+    protected static Checkpoint Checkpoint(string name, GameObject parent = null)
+    {
+        TriggerArea area = Area(name, parent, 0, 50);
+        Add<Renderer>(Make("Marker", area.gameObject)).enabled = false;
+        return Add<Checkpoint>(area.gameObject);
+    }
+
+    protected static bool HasIcon(GameObject target, string icon)
+    {
+        return target.transform.Find("Icon " + icon + "(Clone)") != null;
+    }
+
     /// <summary>The physics engine's message for a vehicle's trigger collider entering or leaving an area.</summary>
     protected static void Enter(Component area, GameObject vehicle, string message = "OnTriggerEnter")
     {
         area.gameObject.SendMessage(message, vehicle.transform.Find("TriggerCollider").GetComponent<Collider>());
+    }
+
+    protected static T Private<T>(object owner, string field)
+    {
+        return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
     }
 
     protected static bool Shows(string text)
