@@ -181,6 +181,20 @@ public virtual void Start () {
 	controls = (PlayerControls)vehicle.transform.GetComponent (typeof(PlayerControls));
 }
 
+public virtual void Update () {
+	// The screens set pauseGame; time stops or runs on when it changes.
+	if (pauseGame != GlobalVariables.IsPaused())
+		GlobalVariables.PauseGame(pauseGame);
+
+	// The banners go once their timers have passed.
+	if (showNextObjective && nextObjTimer < Time.fixedTime)
+		showNextObjective = false;
+	if (showObjComplete && objCompleteTimer < Time.fixedTime)
+		showObjComplete = false;
+	if (showCheckpointReached && checkpointReachedTimer < Time.fixedTime)
+		showCheckpointReached = false;
+}
+
 public virtual void OnApplicationFocus (bool focus) {
 }
 

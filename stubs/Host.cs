@@ -113,14 +113,18 @@ namespace UnityEngine
             Send(frame, "Update");
             foreach (Coroutine co in coroutines.ToArray())
                 if (Runs(co.owner) && Time.fixedTime >= co.resumeAt) { coroutines.Remove(co); Resume(co); }
-            guiLines.Clear();
-            foreach (MonoBehaviour b in frame)
-                if (Runs(b) && b.started)
-                {
-                    GUI.color = Color.white;
-                    GUI.skin = null;
-                    Invoke(b, "OnGUI", null);
-                }
+            // Two GUI passes, as the engine's layout and repaint events; the lines are the repaint's.
+            for (int pass = 0; pass < 2; pass++)
+            {
+                guiLines.Clear();
+                foreach (MonoBehaviour b in frame)
+                    if (Runs(b) && b.started)
+                    {
+                        GUI.color = Color.white;
+                        GUI.skin = null;
+                        Invoke(b, "OnGUI", null);
+                    }
+            }
             GuiLines.Clear();
             GuiLines.AddRange(guiLines);
             Input.down.Clear(); Input.up.Clear();

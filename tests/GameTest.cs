@@ -47,6 +47,21 @@ public abstract class GameTest : IDisposable
         return c;
     }
 
+    /// <summary>Loads level 1, the main menu, and lets it do its own two reloads.</summary>
+    protected static Main_Menu MainMenu()
+    {
+        Host.RegisterLevel(1, () =>
+        {
+            GameObject camera = Make("Main Camera");
+            camera.tag = "MainCamera";
+            Add<Camera>(camera);
+            Add<Main_Menu>(camera);
+        });
+        Application.LoadLevel(1);
+        Host.Run(4);
+        return GameObject.Find("Main Camera").GetComponent<Main_Menu>();
+    }
+
     /// <summary>The main camera with the HUD, its art and sounds.</summary>
     protected static InGameGUI Hud()
     {
