@@ -27,6 +27,15 @@ public class VehicleLights : MonoBehaviour
     private bool brakelightsOn;
 
     public GameObject[] brakelights;
+
+    /// <summary>
+    /// Get the vehicle script reference
+    /// </summary>
+    public virtual void Start()
+    {
+        vehicleScript = (Vehicle)transform.GetComponent(typeof(Vehicle));
+    }
+
     public virtual void Update()
     {
         // While disabled, lights keep whatever state they last had.

@@ -72,17 +72,17 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>The player's truck: body, four wheels, a trigger collider, Vehicle and PlayerControls.</summary>
-    protected static GameObject Truck(float x = 0, float z = 0)
+    protected static GameObject Truck(float x = 0, float z = 0, bool player = true)
     {
         GameObject truck = Make("Truck", null, x, 0, z);
-        truck.tag = "Player";
+        truck.tag = player ? "Player" : "AI";
         Add<Rigidbody>(truck).mass = 1000;
         Add<Collider>(truck).size = new Vector3(2, 2, 6);
         Add<Collider>(Make("TriggerCollider", truck));
         Vehicle vehicle = Add<Vehicle>(truck);
         vehicle.frontWheels = new[] { Wheel(truck, -1, 2), Wheel(truck, 1, 2) };
         vehicle.rearWheels = new[] { Wheel(truck, -1, -2), Wheel(truck, 1, -2) };
-        Add<PlayerControls>(truck);
+        if (player) Add<PlayerControls>(truck);
         return truck;
     }
 
@@ -156,6 +156,12 @@ public abstract class GameTest : IDisposable
     protected static void Enter(Component area, GameObject vehicle, string message = "OnTriggerEnter")
     {
         area.gameObject.SendMessage(message, vehicle.transform.Find("TriggerCollider").GetComponent<Collider>());
+    }
+
+    /// <summary>Fingers on the screen at these GUI points (x, y from the top left).</summary>
+    protected static void Touch(params float[] guiXY)
+    {
+        Input.touches = Enumerable.Range(0, guiXY.Length / 2).Select(i => new Touch { position = new Vector2(guiXY[2 * i], Screen.height - guiXY[2 * i + 1]) }).ToArray();
     }
 
     protected static T Private<T>(object owner, string field)

@@ -24,11 +24,6 @@ public class HudTest : GameTest
         Host.Run(2);
     }
 
-    void Touch(params float[] guiXY)
-    {
-        Input.touches = Enumerable.Range(0, guiXY.Length / 2).Select(i => new Touch { position = new Vector2(guiXY[2 * i], Screen.height - guiXY[2 * i + 1]) }).ToArray();
-    }
-
     void CompleteLevel()
     {
         Enter(mission.objectives[0].objectList[0].GetComponent<TriggerArea>(), truck);
