@@ -35,9 +35,10 @@ namespace UnityEngine
             return Host.Active().SelectMany(g => g.components.OfType<Collider>()).Where(c => !c.destroyed && !(c is WheelCollider));
         }
 
+        // By default every layer but "Ignore Raycast" (layer 2), as the engine does.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance)
         {
-            return Cast(origin, direction, out hit, distance, -1, null);
+            return Cast(origin, direction, out hit, distance, ~(1 << 2), null);
         }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
         {
