@@ -45,15 +45,13 @@ namespace UnityEngine
     // A box collider: axis-aligned bounds of the given size around the transform.
     public class Collider : Component
     {
-        public Vector3 center;
         public Vector3 size = new Vector3(1, 1, 1);
-        public Bounds bounds { get { return new Bounds(transform.position + center, size); } }
+        public Bounds bounds { get { return new Bounds(transform.position, size); } }
     }
 
     public struct WheelHit
     {
         public Vector3 point;
-        public Collider collider;
     }
 
     public class WheelCollider : Collider
@@ -74,7 +72,6 @@ namespace UnityEngine
             while (root.parent != null) root = root.parent;
             if (!Physics.Cast(transform.position, -transform.up, out ray, radius + suspensionDistance, -1, root)) return false;
             hit.point = ray.point;
-            hit.collider = ray.collider;
             return true;
         }
     }
@@ -118,7 +115,7 @@ namespace UnityEngine
         public Material material = new Material();
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+    public enum WrapMode { Default = 0, Loop = 2 }
 
     public class AnimationState
     {

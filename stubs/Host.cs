@@ -27,7 +27,6 @@ namespace UnityEngine
         public static readonly List<string> Logs = new List<string>();
         /// <summary>Exceptions thrown by scripts' messages, logged as the engine logs them.</summary>
         public static readonly List<string> Errors = new List<string>();
-        public static bool Echo;
         /// <summary>The saved preferences' file: PLAYERPREFS_PATH, or PlayerPrefs.txt in the working folder.</summary>
         public static string PlayerPrefsPath = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") ?? "PlayerPrefs.txt";
 
@@ -257,11 +256,7 @@ namespace UnityEngine
             Log(e.GetType().Name + ": " + e.Message);
         }
 
-        internal static void Log(string message)
-        {
-            Logs.Add(message);
-            if (Echo) Console.WriteLine(message);
-        }
+        internal static void Log(string message) { Logs.Add(message); }
 
         /// <summary>The serializer's defaults: a null string becomes "" and a null array an empty one.</summary>
         internal static void SerializerDefaults(Component c)

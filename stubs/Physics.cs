@@ -10,7 +10,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
     }
 
@@ -18,7 +17,6 @@ namespace UnityEngine
     {
         public Collider thisCollider;
         public Collider otherCollider;
-        public Vector3 point;
     }
 
     // Sent by the host with OnCollisionEnter, as the physics engine would.
@@ -59,7 +57,6 @@ namespace UnityEngine
                 if (!Slab(origin, d, c.bounds, out t) || t > distance || t >= best) continue;
                 best = t;
                 hit.collider = c;
-                hit.distance = t;
                 hit.point = origin + d * t;
             }
             return hit.collider != null;

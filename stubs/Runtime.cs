@@ -64,7 +64,7 @@ namespace UnityEngine
         public static void Log(object message) { Host.Log(message == null ? "Null" : message.ToString()); }
     }
 
-    public enum KeyCode { None = 0, Space = 32, LeftControl = 306 }
+    public enum KeyCode { Space = 32, LeftControl = 306 }
 
     public struct Touch
     {

@@ -73,20 +73,15 @@ public class MenuTest : GameTest
         Assert.Equal(2, Application.loadedLevel);
 
         for (int i = 2; i <= 7; i++) GlobalVariables.MissionCompleted(i);
-        MainMenu();
-        Host.Click("Play game");
-        Host.Step();
-        Host.Click("Objective 5");
-        Host.Step();
-        Assert.Equal(5, GlobalVariables.GetCurrentMission());
-        Assert.Equal(3, Application.loadedLevel);
-
-        MainMenu();
-        Host.Click("Play game");
-        Host.Step();
-        Host.Click("Objective 8");
-        Host.Step();
-        Assert.Equal(14, GlobalVariables.GetCurrentMission());
-        Assert.Equal(3, Application.loadedLevel);
+        foreach (var choice in new[] { (button: 5, mission: 5), (button: 8, mission: 14) })
+        {
+            MainMenu();
+            Host.Click("Play game");
+            Host.Step();
+            Host.Click("Objective " + choice.button);
+            Host.Step();
+            Assert.Equal(choice.mission, GlobalVariables.GetCurrentMission());
+            Assert.Equal(3, Application.loadedLevel);
+        }
     }
 }
