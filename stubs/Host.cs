@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -57,7 +56,7 @@ namespace UnityEngine
             try { builder(); }
             finally { building--; }
             if (building == 0)
-                foreach (MonoBehaviour b in Behaviours().ToArray())
+                foreach (MonoBehaviour b in Behaviours())
                     if (b.owner.activeInHierarchy) Awake(b);
         }
 
@@ -100,7 +99,7 @@ namespace UnityEngine
             Time.deltaTime = step * Time.timeScale;
             Time.fixedDeltaTime = step;
             Time.fixedTime += Time.deltaTime;
-            MonoBehaviour[] frame = Behaviours().ToArray();
+            MonoBehaviour[] frame = Behaviours();
             foreach (MonoBehaviour b in frame)
                 if (Runs(b) && !b.started)
                 {
@@ -159,11 +158,11 @@ namespace UnityEngine
             Application.loadedLevel = level;
             Action builder;
             if (levels.TryGetValue(level, out builder)) Build(builder);
-            foreach (MonoBehaviour b in Behaviours().ToArray())
+            foreach (MonoBehaviour b in Behaviours())
                 if (Runs(b)) Invoke(b, "OnLevelWasLoaded", level);
         }
 
-        static IEnumerable<MonoBehaviour> Behaviours()
+        static MonoBehaviour[] Behaviours()
         {
             return scene.ToArray().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
         }

@@ -53,7 +53,7 @@ public class DrivingTest : GameTest
     public void ACoupledTrailerLowersTheTorque()
     {
         GameObject truck = null;
-        Host.Build(() => { truck = Truck(0, 0, false); Trailer(truck, -3); truck.GetComponent<Carriage>().trailer = GameObject.Find("Trailer"); });
+        Host.Build(() => { truck = Truck(0, 0, false); GameObject trailer = Trailer(truck, -3); truck.GetComponent<Carriage>().trailer = trailer; });
         truck.GetComponent<Vehicle>().SetThrottle(1);
         Host.Run(2);
         Assert.True(truck.GetComponent<Carriage>().connected);
