@@ -53,18 +53,23 @@ public class LightsAndSoundTest : GameTest
             unlit.isEnabled = true;
         });
         GameObject red = lights.redLights[0], blue = lights.blueLights[0];
-        Host.Step();
+        Host.Step(0);
         Assert.False(red.active);
         Assert.False(blue.active);
         Assert.False(unlit.isEnabled);
 
-        Host.Run(26);
+        // The first switch is due at a random time under half a second, then every switchTime.
+        Host.Step(0.5f);
         Assert.True(red.active);
         Assert.False(blue.active);
-        Host.Run(25);
+        Host.Step(0.48f);
+        Assert.True(red.active);
+        Host.Step(0.04f);
         Assert.False(red.active);
         Assert.True(blue.active);
-        Host.Run(25);
+        Host.Step(0.48f);
+        Assert.True(blue.active);
+        Host.Step(0.04f);
         Assert.True(red.active);
     }
 
