@@ -92,6 +92,7 @@ public class Carriage : MonoBehaviour {
 		if(Vector3.Cross(transform.forward, t.transform.forward).y > 0) vangle *= -1;
 		
 		if(trailer != t) trailer = t;
+		trailerComponent = (Trailer)trailer.GetComponent(typeof(Trailer));
 		
 		// Moves the trailer so that its anchor lands exactly on this anchor before the joint locks
 		// it.

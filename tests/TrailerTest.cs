@@ -66,11 +66,33 @@ public class TrailerTest : GameTest
         Assert.True(carriage.lostTrailer);
         Assert.True(Shows("Label You've lost your cargo!"));
 
-        Collider body = Add<Collider>(trailer);
-        trailer.SendMessage("OnCollisionEnter", new Collision { relativeVelocity = new Vector3(0, 0, 8), contacts = new[] { new ContactPoint { thisCollider = body, otherCollider = body } } });
-        Host.Step();
+        CrashTheTrailer();
         Assert.True(trailer.GetComponent<Trailer>().crashed);
         Assert.True(truck.GetComponent<Vehicle>().crashed);
+    }
+
+    [Fact]
+    public void ATrailerCoupledInAnAreaFailsTheLessonWhenItCrashes()
+    {
+        Build(20, false);
+        TriggerArea connect = null;
+        Host.Build(() => Add<ConnectTrailer>((connect = Area("Connect area")).gameObject).trailer = trailer);
+        Enter(connect, truck);
+        trailer.transform.position = carriage.anchor.position + new Vector3(0.3f, 0, 0);
+        Host.Run(2);
+        Assert.True(carriage.connected);
+
+        CrashTheTrailer();
+        Assert.True(truck.GetComponent<Vehicle>().crashed);
+        Assert.True(Shows("Label You've caused an accident!"));
+    }
+
+    /// <summary>The physics engine's message for the trailer's body hitting a wall at 9.2 m/s.</summary>
+    void CrashTheTrailer()
+    {
+        Collider body = Add<Collider>(trailer);
+        trailer.SendMessage("OnCollisionEnter", new Collision { relativeVelocity = new Vector3(0, 0, 9.2f), contacts = new[] { new ContactPoint { thisCollider = body, otherCollider = body } } });
+        Host.Run(2);
     }
 
     [Fact]
