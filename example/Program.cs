@@ -46,11 +46,13 @@ static class Program
         return g;
     }
 
-    // Levels 2 to 6: the HUD, the player's truck, the minimap, the ad plugin, and the current
-    // mission with a start message and one objective of two checkpoints.
+    // Levels 2 to 6: the HUD, the player's truck, the minimap, the ad plugin, the game-complete
+    // screen, and the current mission with a start message and one objective of two checkpoints
+    // (the game's last when the mission is 14, the menu's "Objective 8").
     static void DrivingLevel()
     {
-        Add<InGameGUI>(MainCamera());
+        GameObject camera = MainCamera();
+        Add<InGameGUI>(camera);
         GameObject truck = Make("Truck");
         truck.tag = "Player";
         Add<Rigidbody>(truck).mass = 1000;
@@ -59,8 +61,12 @@ static class Program
         vehicle.frontWheels = new[] { Wheel(truck, -1, 2), Wheel(truck, 1, 2) };
         vehicle.rearWheels = new[] { Wheel(truck, -1, -2), Wheel(truck, 1, -2) };
         Add<PlayerControls>(truck);
-        Add<Minimap>(Make("Camera_Minimap")).icons = new[] { "Icon green", "Icon red", "Icon flag" }.Select(icon => Host.MakePrefab(Make(icon))).ToArray();
+        GameObject minimap = Make("Camera_Minimap");
+        Add<Minimap>(minimap).icons = new[] { "Icon green", "Icon red", "Icon flag" }.Select(icon => Host.MakePrefab(Make(icon))).ToArray();
         Add<AdMobUIManager>(Make("AdvertPlugin"));
+        GameComplete gameComplete = Add<GameComplete>(Make("GameComplete"));
+        gameComplete.minimapObject = minimap;
+        gameComplete.Camera_Player = camera;
 
         GameObject missionObject = Make("Mission");
         MissionController mission = Add<MissionController>(missionObject);
@@ -69,6 +75,7 @@ static class Program
         mission.startMessageBody = "Drive through both checkpoints.";
         Objective objective = Add<Objective>(Make("Objective", missionObject));
         objective.objectiveText = "Reach the checkpoints";
+        objective.FinalMission = mission.missionID == 14;
         objective.objectList = new[] { Checkpoint("Checkpoint 1", objective.gameObject, 50), Checkpoint("Checkpoint 2", objective.gameObject, 100) };
         mission.objectives = new[] { objective };
         Add<LevelController>(Make("Level")).missionObjects = new[] { missionObject };
@@ -127,12 +134,13 @@ static class Program
             Frame(4);
         }
         int mission = GlobalVariables.GetCurrentMission();
-        bool completed = Host.GuiLines.Contains("Button Main menu");
+        // The level-completed screen with the mission saved, or the game-complete screen.
+        bool completed = Host.GuiLines.Contains("Button Main menu") && PlayerPrefs.GetInt("Mission" + mission, 0) == 1 || GameComplete.completedTheGame;
         Click("Main menu");
 
         Console.WriteLine("Saved results (" + Host.PlayerPrefsPath + "):");
         for (int i = 1; i <= 8; i++) Console.WriteLine("  Mission" + i + " = " + PlayerPrefs.GetInt("Mission" + i, 0));
         foreach (string error in Host.Errors) Console.WriteLine("error: " + error);
-        return completed && PlayerPrefs.GetInt("Mission" + mission, 0) == 1 ? 0 : 1;
+        return completed ? 0 : 1;
     }
 }
