@@ -47,6 +47,7 @@ public class Carriage : MonoBehaviour {
 	public virtual void  OnJointBreak ( float  breakForce  ){
 	    if(connected) { 
 	    	lostTrailer = true;
+	    	connected = false;
 	    	
 	    	if(transform.GetComponent(typeof(PlayerControls)) as PlayerControls) 
 	    		((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_TRAILER_LOST);

@@ -16,7 +16,7 @@ public class ChangeViewDistanceOnEnter : MonoBehaviour
 
     public virtual void Update()
     {
-        if (triggerArea.isPlayerInside || triggerArea.isCarriageInside)
+        if (triggerArea && (triggerArea.isPlayerInside || triggerArea.isCarriageInside))
         {
             // The distance is compared before it is assigned, so it is set and printed once per
             // change rather than every frame the player stays inside.

@@ -29,7 +29,7 @@ public class ChaseObjectiveFailed : MonoBehaviour {
 		
 		// TriggerArea.enter keeps the last entered object, so a ChaseAI that entered once keeps
 		// reporting every frame after that.
-		if(triggerArea.GetComponent(typeof(TriggerArea)) && (
+		if(((MissionController)transform.GetComponent(typeof(MissionController))).activeObjectiveID == 1 && triggerArea.GetComponent(typeof(TriggerArea)) && (
 			   ((TriggerArea)triggerArea.GetComponent(typeof(TriggerArea))).enter) &&
 		   ((ChaseAI)((TriggerArea)triggerArea.GetComponent(typeof(TriggerArea))).enter.GetComponent(typeof(ChaseAI)))) {
 			((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_CHASE_PASSED_BY);

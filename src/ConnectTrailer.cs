@@ -25,7 +25,7 @@ public class ConnectTrailer : MonoBehaviour
     {
         // This returns when already done, when the player is outside, when the trailer is already
         // parented to the vehicle, or when there is no Carriage.
-        if (this.isDone || !this.taComponent.isPlayerInside || (UnityEngine.Object) this.trailer.transform.parent == (UnityEngine.Object) this.vehicle || !this.vehicle.GetComponent(typeof (Carriage)))
+        if (this.isDone || !this.taComponent.isPlayerInside || (UnityEngine.Object) this.trailer.transform.parent == (UnityEngine.Object) this.vehicle.transform || !this.vehicle.GetComponent(typeof (Carriage)))
             return;
         Carriage carriage = (Carriage) this.vehicle.GetComponent(typeof (Carriage));
         float num1 = Vector3.Distance(carriage.anchor.position, this.trailer.transform.position);

@@ -9,7 +9,7 @@ public class ForbiddenArea : MonoBehaviour
     {
         // The parent's tag is tested, so player colliders must sit on child objects of the tagged
         // root.
-        if (entity.transform.parent.tag != "Player")
+        if (!entity.transform.parent || entity.transform.parent.tag != "Player")
             return;
         ((InGameGUI) ((Component) Camera.main).GetComponent(typeof (InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_OFFROAD);
     }

@@ -279,7 +279,7 @@ public virtual void OnGUI ()
 private void HudGUI () {
 	GUI.DrawTexture (new Rect (0*Screen.width, 0.09f*Screen.height, minimapTexture.width*widthScalar*2.2f, minimapTexture.height*heightScalar*1.55f), minimapTexture);
 
-	if (GUI.Button (new Rect (Screen.width - widthScalar * 170, widthScalar * 85, widthScalar * 170, heightScalar * 55), "MENU"))
+	if (GUI.Button (new Rect (Screen.width - widthScalar * 170, heightScalar * 85, widthScalar * 170, heightScalar * 55), "MENU"))
 	{
 		clickAS.Play();
 		showMenu = true;
@@ -542,8 +542,9 @@ private void ObjCompleteGUI () {
 	GUI.BeginGroup(new Rect(Screen.width/2-objCompleteTexture.width/2, 100, objCompleteTexture.width, objCompleteTexture.height));
 
 	// Alpha is the seconds left on the timer. Above 1 it draws fully opaque, and over the last
-	// second it fades, e.g. 0.5 s left gives half alpha. GUI.color is not restored here, so
-	// overlays drawn after this in the same call use the same alpha.
+	// second it fades, e.g. 0.5 s left gives half alpha. GUI.color is restored after the
+	// texture, so overlays drawn after this keep their own alpha.
+	Color previous = GUI.color;
 	if(objCompleteTimer > Time.fixedTime - 1)
 	{
 		float alpha = objCompleteTimer - Time.fixedTime;
@@ -553,6 +554,7 @@ private void ObjCompleteGUI () {
 	}
 
 	GUI.DrawTexture(new Rect(0, 0, objCompleteTexture.width, objCompleteTexture.height), objCompleteTexture, ScaleMode.StretchToFill, true);
+	GUI.color = previous;
 	GUI.EndGroup();
 }
 
@@ -575,6 +577,7 @@ private void CheckpointReachedGUI () {
 
 	// Same fade rule as ObjCompleteGUI: fully opaque until the last second, then alpha equals the
 	// seconds left.
+	Color previous = GUI.color;
 	if(checkpointReachedTimer > Time.fixedTime - 1)
 	{
 		float alpha = checkpointReachedTimer - Time.fixedTime;
@@ -584,6 +587,7 @@ private void CheckpointReachedGUI () {
 	}
 
 	GUI.DrawTexture(new Rect(0, 0, checkpointReachedTexture.width, checkpointReachedTexture.height), checkpointReachedTexture, ScaleMode.StretchToFill, true);
+	GUI.color = previous;
 	GUI.EndGroup();
 }
 

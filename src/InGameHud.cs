@@ -238,7 +238,7 @@ public class InGameHud : MonoBehaviour
 
 	void InGameGUI()
 	{
-        if (GUI.Button(new Rect(Screen.width - widthScalar * 170,  (widthScalar * 85), widthScalar * 170, heightScalar * 55), "MENU"))
+        if (GUI.Button(new Rect(Screen.width - widthScalar * 170,  (heightScalar * 85), widthScalar * 170, heightScalar * 55), "MENU"))
 		{	
 			clickAS.Play();
             showMenu = true;
@@ -527,8 +527,9 @@ public class InGameHud : MonoBehaviour
 		// PositionX, PositionY, SizeX, SizeY
 		GUI.BeginGroup(new Rect( Screen.width/2 - (objCompleteTexture.width/2), 100, objCompleteTexture.width, objCompleteTexture.height));
 			// Alpha equals the seconds left on the timer, so the panel fades over the last second.
-			// With a 4 s duration, alpha reaches 1 at 3 s and 0 at 4 s. The changed GUI.color
-			// stays in effect for everything drawn after this in the same OnGUI pass.
+			// With a 4 s duration, alpha reaches 1 at 3 s and 0 at 4 s. GUI.color is restored
+			// after the texture, so what is drawn after this keeps its own alpha.
+			Color previous = GUI.color;
 			if(objCompleteTimer > Time.fixedTime - 1)
 			{
 				float newAlpha = objCompleteTimer - Time.fixedTime;
@@ -538,6 +539,7 @@ public class InGameHud : MonoBehaviour
 			}
 			GUI.DrawTexture( 	new 		Rect(	0,0, objCompleteTexture.width, objCompleteTexture.height), 
 					 			objCompleteTexture);
+			GUI.color = previous;
 		GUI.EndGroup();
 	}
 
@@ -571,6 +573,7 @@ public class InGameHud : MonoBehaviour
 		GUI.BeginGroup(new Rect( Screen.width/2 - (checkpointReachedTexture.width/2), 100, checkpointReachedTexture.width, checkpointReachedTexture.height));
 			// This uses the same fade rule as ObjCompleteGUI: alpha is the seconds left on
 			// checkpointReachedTimer.
+			Color previous = GUI.color;
 			if(checkpointReachedTimer > Time.fixedTime - 1)
 			{
 				float newAlpha = checkpointReachedTimer - Time.fixedTime;
@@ -580,6 +583,7 @@ public class InGameHud : MonoBehaviour
 			}
 			GUI.DrawTexture( 	new 		Rect(	0,0, checkpointReachedTexture.width, checkpointReachedTexture.height), 
 					 			checkpointReachedTexture);
+			GUI.color = previous;
 		GUI.EndGroup();
 	}
 

@@ -31,7 +31,7 @@ public class LevelController : MonoBehaviour
 		GameObject[] array = missionObjects;
 		for (int length = ((System.Array)array).Length; num < length; num++)
 		{
-			if (((MissionController)array[num].GetComponent(typeof(MissionController))).missionID == GlobalVariables.GetCurrentMission())
+			if ((bool)array[num] && ((MissionController)array[num].GetComponent(typeof(MissionController))).missionID == GlobalVariables.GetCurrentMission())
 			{
 				activeMission = array[num];
 			}

@@ -80,7 +80,10 @@ public class Objective : MonoBehaviour
 		}
 		if ((bool)activeObject && (bool)activeObject.GetComponent(typeof(Checkpoint)) && ((Checkpoint)activeObject.GetComponent(typeof(Checkpoint))).CheckpointReached())
 		{
-			minimap.RemoveGameObject(activeObject);
+			if ((bool)minimap)
+			{
+				minimap.RemoveGameObject(activeObject);
+			}
 			if (activeObjectID + 1 == ((System.Array)objectList).Length)
 			{
 				ObjectiveCompleted();
@@ -200,7 +203,10 @@ public class Objective : MonoBehaviour
 		{
 			((Component)activeObject.transform.Find("Marker")).renderer.enabled = false;
 		}
-		minimap.RemoveGameObject(activeObject);
+		if ((bool)minimap)
+		{
+			minimap.RemoveGameObject(activeObject);
+		}
 		isCompleted = true;
 		isActive = false;
 		Debug.Log((object)"Ad is shown here and objective complete");

@@ -309,7 +309,9 @@ public class SoundController : MonoBehaviour
             }
 
             // On an upshift both pitches glide down to engineMinPitch. The flag clears once both
-            // are within 0.05 of it, and normal pitch tracking is skipped meanwhile.
+            // are within 0.05 of it, and normal pitch tracking is skipped meanwhile. Pitch and
+            // volume are only tracked when both the engine and the idle source exist.
+            if (engineAS && idleAS)
             if (changingGearUp)
             {
                 idleAS.pitch = Mathf.Lerp(idleAS.pitch, engineMinPitch, Time.deltaTime * gearChangeSpeedMultiplier);
@@ -406,7 +408,8 @@ public class SoundController : MonoBehaviour
             {
                 // The air hiss plays once when braking ends. airBreakPlayed starts true so nothing
                 // plays before the first brake.
-                airBreakAS.PlayOneShot(airBreak);
+                if (airBreakAS)
+                    airBreakAS.PlayOneShot(airBreak);
                 airBreakPlayed = true;
             }
             else if (vehicle.braking)

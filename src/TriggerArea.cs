@@ -44,7 +44,7 @@ public class TriggerArea : MonoBehaviour {
 		// trigger once only
 		if (triggerOnce && triggered) return;
 		
-		if (layerMask.value == 0 || (1 << (entity.gameObject.layer & 31)) == 0) return;
+		if (layerMask.value == 0 || (layerMask.value & (1 << entity.gameObject.layer)) == 0) return;
 		
 		// Only the child collider named "TriggerCollider" counts, so other colliders on the same
 		// vehicle never change the counts.
@@ -105,16 +105,16 @@ public class TriggerArea : MonoBehaviour {
 		    }
 		}
 		
-		// This is set for any entry that passed the name check, even one that matched no tag, so
-		// triggerOnce can close the area on an unrelated object.
-		triggered = true;
+		// An AI sets this above; the player or its trailer sets it here, so an object that the
+		// area filters out does not close a triggerOnce area.
+		if (isPlayerInside || isCarriageInside) triggered = true;
 	}
 	
 	public void  OnTriggerExit ( Collider entity  ) {
 		// if trigger is disabled, do nothing
 		if (!isEnabled) return;
 
-		if (layerMask.value == 0 || (1 << entity.gameObject.layer) == 0) return;
+		if (layerMask.value == 0 || (layerMask.value & (1 << entity.gameObject.layer)) == 0) return;
 		
 		if (entity.gameObject.name != "TriggerCollider") return;
 		
@@ -127,10 +127,8 @@ public class TriggerArea : MonoBehaviour {
 			aiCount--;
 		}
 
-		// Because of the || the PlayerControls test skips the aiOnly and trailerOnly checks. An
-		// object that has that component always lowers playerCount when it leaves.
-		if (!aiOnly && !trailerOnly && leave.tag == "Player" ||
-		    leave.GetComponent(typeof(PlayerControls)) != null) {
+		// The same test as on entry, so only a player that was counted lowers playerCount.
+		if (!aiOnly && !trailerOnly && leave.tag == "Player") {
 			// leave area: player count decrease by 1
 			playerCount--;
 			

@@ -173,13 +173,13 @@ public class VehicleManager : MonoBehaviour
 			}
 			float distance = Vector3.Distance(((Component)Camera.main).transform.position, spawnPoint.transform.position);
 			Plane[] planes = GeometryUtility.CalculateFrustumPlanes(Camera.main);
-			// A point inside the camera frustum is used only when a raycast hits something before
-			// reaching it.
+			// A point inside the camera frustum is used only when a raycast hits something other
+			// than the point itself before reaching it.
 			if (GeometryUtility.TestPlanesAABB(planes, spawnPoint.collider.bounds))
 			{
 				RaycastHit hitInfo = default(RaycastHit);
 				Vector3 normalized = (spawnPoint.transform.position - ((Component)Camera.main).transform.position).normalized;
-				if (!Physics.Raycast(((Component)Camera.main).transform.position, normalized, out hitInfo, distance))
+				if (!Physics.Raycast(((Component)Camera.main).transform.position, normalized, out hitInfo, distance) || hitInfo.collider == spawnPoint.collider)
 				{
 					continue;
 				}

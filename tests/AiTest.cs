@@ -94,7 +94,7 @@ public class AiTest : GameTest
             manager.maxVehicleCount = 5;
             manager.maxSimultaneousSpawn = 2;
             points = new[] { ("Behind a wall", 0f, 150f), ("Behind the camera", 0f, -120f), ("Too near", 0f, 50f), ("In sight", 30f, 150f), ("Occupied", 0f, -150f) }
-                .Select(p => { TriggerArea a = Area(p.Item1, null, p.Item2, p.Item3); a.tag = "VehicleSpawnPoint"; a.gameObject.layer = 2; a.GetComponent<Collider>().size = new Vector3(4, 4, 4); return a.gameObject; }).ToArray();
+                .Select(p => { TriggerArea a = Area(p.Item1, null, p.Item2, p.Item3); a.tag = "VehicleSpawnPoint"; a.GetComponent<Collider>().size = new Vector3(4, 4, 4); return a.gameObject; }).ToArray();
             Add<Collider>(Make("Wall", null, 0, 0, 100)).size = new Vector3(10, 10, 1);
             points[4].GetComponent<TriggerArea>().aiCount = 1;
         });

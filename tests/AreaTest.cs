@@ -55,6 +55,37 @@ public class AreaTest : GameTest
     }
 
     [Fact]
+    public void AreasLeaveOutMaskedLayersAndTheKindsTheyFilter()
+    {
+        GameObject truck = null, ai = null;
+        TriggerArea masked = null, aiOnce = null;
+        Host.Build(() =>
+        {
+            Hud();
+            truck = Truck();
+            ai = Truck(20, 0, false);
+            masked = Area("Default layer only");
+            masked.layerMask = 1;
+            aiOnce = Area("AI once");
+            aiOnce.aiOnly = true;
+            aiOnce.triggerOnce = true;
+        });
+        Host.Step();
+
+        ai.transform.Find("TriggerCollider").gameObject.layer = 8;
+        Enter(masked, ai);
+        Assert.Equal(0, masked.aiCount);
+        Enter(masked, ai, "OnTriggerExit");
+        Assert.Equal(0, masked.aiCount);
+
+        Enter(aiOnce, truck);
+        Enter(aiOnce, truck, "OnTriggerExit");
+        Assert.Equal(0, aiOnce.playerCount);
+        Enter(aiOnce, ai);
+        Assert.Equal(1, aiOnce.aiCount);
+    }
+
+    [Fact]
     public void ForbiddenGroundAndConesFailTheLesson()
     {
         foreach (string hazard in new[] { "ForbiddenArea", "Buoy" })

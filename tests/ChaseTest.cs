@@ -133,6 +133,9 @@ public class ChaseTest : GameTest
         Host.Run(3);
         Enter(ahead, car);
         Host.Run(2);
+        Assert.False(Shows("You've failed the lesson!"));
+        mission.ObjectiveCompleted();
+        Host.Run(2);
         Assert.True(Shows("Label You've failed the lesson!"));
     }
 }

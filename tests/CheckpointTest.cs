@@ -115,4 +115,15 @@ public class CheckpointTest : GameTest
         Assert.True(checkpoint.CheckpointReached());
         Assert.Equal(-1, ProgressBarWidth());
     }
+
+    [Fact]
+    public void TheFadingObjectiveBannerLeavesTheProgressBarOpaque()
+    {
+        Build(c => { c.progressBar = true; c.progressDuration = 10; c.Activate(); });
+        Enter(checkpoint.GetComponent<TriggerArea>(), truck);
+        hud.ObjectiveCompleted("");
+        Host.Run(175);
+        Assert.True(Shows("Texture objCompleteTexture") && Shows(" a="));
+        Assert.Contains(Host.GuiLines, line => line.StartsWith("Texture progressBarFull") && !line.Contains(" a="));
+    }
 }

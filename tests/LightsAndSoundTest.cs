@@ -121,4 +121,23 @@ public class LightsAndSoundTest : GameTest
         Assert.False(idle.isPlaying);
         Assert.False(Private<AudioSource>(sound, "hornAS").isPlaying);
     }
+
+    [Fact]
+    public void WithoutIdleAndAirBrakeClipsTheOtherSoundsStillWork()
+    {
+        GameObject truck = null;
+        SoundController sound = null;
+        Host.Build(() => { Hud(); truck = Truck(); sound = Add<SoundController>(truck); sound.idle = null; sound.airBreak = null; });
+        Touch(690, 340);
+        truck.rigidbody.velocity = new Vector3(0, 0, 21.5625f / 3.6f);
+        Host.KeyDown(KeyCode.LeftControl);
+        Host.Run(5);
+        Assert.True(Private<AudioSource>(sound, "hornAS").isPlaying);
+
+        truck.rigidbody.velocity = new Vector3(0, 0, -2);
+        Host.Run(3);
+        Touch();
+        Host.Run(3);
+        Assert.Empty(Host.Errors);
+    }
 }

@@ -15,7 +15,7 @@ public class MissionTest : GameTest
             second = Mission(2, 1, 1);
             second.startMessageHeader = "Lesson two";
             second.startMessageBody = "Reverse into the bay.";
-            Add<LevelController>(Make("Level")).missionObjects = new[] { first.gameObject, second.gameObject };
+            Add<LevelController>(Make("Level")).missionObjects = new[] { null, first.gameObject, second.gameObject };
         });
 
         Host.Step();

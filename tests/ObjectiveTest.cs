@@ -73,6 +73,19 @@ public class ObjectiveTest : GameTest
     }
 
     [Fact]
+    public void WithoutAMinimapTheLastCheckpointStillCompletesTheLevel()
+    {
+        GameObject truck = null; MissionController mission = null;
+        Host.Build(() => { Hud(); truck = Truck(); Add<AdMobUIManager>(Make("AdvertPlugin")); mission = Mission(1, 1); });
+        Host.Step();
+
+        Enter(mission.objectives[0].objectList[0].GetComponent<TriggerArea>(), truck);
+        Host.Run(3);
+
+        Assert.True(mission.levelCompleted);
+    }
+
+    [Fact]
     public void AnObjectiveWithoutCheckpointsStaysInactive()
     {
         MissionController mission = null;

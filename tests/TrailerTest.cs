@@ -62,8 +62,10 @@ public class TrailerTest : GameTest
     {
         Build(0);
         truck.SendMessage("OnJointBreak", 1000f);
+        Object.Destroy(truck.GetComponent<ConfigurableJoint>());
         Host.Step();
         Assert.True(carriage.lostTrailer);
+        Assert.False(carriage.connected);
         Assert.True(Shows("Label You've lost your cargo!"));
 
         CrashTheTrailer();
