@@ -91,10 +91,10 @@ public class ChaseAI : MonoBehaviour {
 		pathDistance = ((DistanceFromPath)playerVehicle.GetComponent(typeof(DistanceFromPath))).distance;
 		aiPathDistance = ((DistanceFromPath)transform.GetComponent(typeof(DistanceFromPath))).distance;
 
+		if(!waypoint) return;
 		// Once the truck is reached, the target is shifted by evadeDistance to the side away from
 		// the truck. For example, offsets 3 and 1 with evadingDirection -1 and evadeDistance 5
 		// give 3 - 1 - 5 = -3 along wpRightDir.
-		if(!waypoint) return;
 		if(truckReached) waypoint.transform.position = transform.position + ((DistanceFromPath)transform.GetComponent(typeof(DistanceFromPath))).wpForwardDir * 30.0f + ((DistanceFromPath)transform.GetComponent(typeof(DistanceFromPath))).wpRightDir * (pathDistance - aiPathDistance + evadingDirection * evadeDistance);
 		else waypoint.transform.position = transform.position + ((DistanceFromPath)transform.GetComponent(typeof(DistanceFromPath))).wpForwardDir * 30.0f + ((DistanceFromPath)transform.GetComponent(typeof(DistanceFromPath))).wpRightDir * (pathDistance - aiPathDistance + followOffset);
 

@@ -123,7 +123,7 @@ public class CheckpointTest : GameTest
         Enter(checkpoint.GetComponent<TriggerArea>(), truck);
         hud.ObjectiveCompleted("");
         Host.Run(175);
-        Assert.True(Shows("Texture objCompleteTexture") && Shows(" a="));
+        Assert.Contains(Host.GuiLines, line => line.StartsWith("Texture objCompleteTexture") && line.Contains(" a="));
         Assert.Contains(Host.GuiLines, line => line.StartsWith("Texture progressBarFull") && !line.Contains(" a="));
     }
 }
