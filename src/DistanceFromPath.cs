@@ -35,7 +35,7 @@ public class DistanceFromPath : MonoBehaviour {
 		
 		// A random branch is picked among nextWaypoints. An empty or null slot leaves the current
 		// waypoint in place, so the same check repeats next frame.
-		int length = UnityScript.Lang.Extensions.get_length(script.nextWaypoints);
+		int length = script.nextWaypoints.Length;
 		int num = Random.Range(0, length);
 		
 		int index = 0;

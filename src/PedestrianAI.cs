@@ -1,13 +1,6 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang;
-using Boo.Lang.Runtime;
-using Boo.Lang.Runtime.DynamicDispatching;
-using Boo.Lang.Runtime.DynamicDispatching.Handlers;
 using UnityEngine;
-using UnityScript.Lang;
-#pragma warning disable 109
 
 [Serializable]
 [AddComponentMenu("Truck License/AI/Pedestrian AI")]
@@ -26,7 +19,7 @@ public class PedestrianAI : MonoBehaviour
 
 	private CharacterController controller;
 
-	public PedestrianAI() : base()
+	public PedestrianAI()
 	{
 		this.speed = 1.1f;
 	}
@@ -120,7 +113,7 @@ public class PedestrianAI : MonoBehaviour
 			if (this.reverse)
 			{
 				countWaypoints = findWaypoint.prevWaypoints;
-				if (Extensions.get_length(countWaypoints) == 0)
+				if (countWaypoints.Length == 0)
 				{
 					this.reverse = false;
 					countWaypoints = findWaypoint.nextWaypoints;
@@ -129,7 +122,7 @@ public class PedestrianAI : MonoBehaviour
 			else
 			{
 				countWaypoints = findWaypoint.nextWaypoints;
-				if (Extensions.get_length(countWaypoints) == 0)
+				if (countWaypoints.Length == 0)
 				{
 					this.reverse = true;
 					countWaypoints = findWaypoint.prevWaypoints;
@@ -137,19 +130,19 @@ public class PedestrianAI : MonoBehaviour
 			}
 		}
 		{
-			if (Extensions.get_length(countWaypoints) == 0)
+			if (countWaypoints.Length == 0)
 			{
 				this.waypoint = null;
 			}
 			else
 			{
 				// The int overload excludes the maximum, so the index is 0 to length-1.
-				int waypointChance = UnityEngine.Random.Range(0, Extensions.get_length(countWaypoints));
+				int waypointChance = UnityEngine.Random.Range(0, countWaypoints.Length);
 				int tempCounter = 0;
 				foreach (GameObject waypointObj in countWaypoints)
 				{
 					{
-						if (tempCounter == waypointChance || tempCounter == Extensions.get_length(countWaypoints))
+						if (tempCounter == waypointChance || tempCounter == countWaypoints.Length)
 						{
 							if ((UnityEngine.Object)waypointObj != (UnityEngine.Object)null)
 							{

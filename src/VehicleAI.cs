@@ -1,11 +1,5 @@
 using System;
-using Boo.Lang;
-using Boo.Lang.Runtime;
-using Boo.Lang.Runtime.DynamicDispatching;
-using Boo.Lang.Runtime.DynamicDispatching.Handlers;
 using UnityEngine;
-using UnityScript.Lang;
-#pragma warning disable 109
 
 [Serializable]
 [AddComponentMenu("Truck License/AI/Vehicle AI")]
@@ -52,7 +46,7 @@ public class VehicleAI : MonoBehaviour
 
 	private VehicleManager vehicleManager;
 
-	public VehicleAI() : base()
+	public VehicleAI()
 	{
 		this.minRaycastDistance = 1;
 		this.maxRaycastDistance = 10;
@@ -329,7 +323,7 @@ public class VehicleAI : MonoBehaviour
 			if ((UnityEngine.Object)findWaypoint != (UnityEngine.Object)null)
 			{
 				countWaypoints = findWaypoint.nextWaypoints;
-				counter = Extensions.get_length(countWaypoints);
+				counter = countWaypoints.Length;
 				randomWaypoint = UnityEngine.Random.Range(0, counter);
 				{
 					// An empty nextWaypoints marks the route finished, so the caller removes the

@@ -1,5 +1,5 @@
 // Stand-in for the runtime library of the engine's old script compiler (UnityScript.Lang): the
-// dynamic Array and the length extension that the converted scripts call.
+// dynamic Array that the converted scripts keep their spawned objects in.
 using System.Collections;
 
 namespace UnityScript.Lang
@@ -16,10 +16,5 @@ namespace UnityScript.Lang
             foreach (object item in items) array.Push(item);
             return array;
         }
-    }
-
-    public static class Extensions
-    {
-        public static int get_length(System.Array array) { return array.Length; }
     }
 }
