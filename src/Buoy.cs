@@ -11,10 +11,10 @@ public class Buoy : MonoBehaviour
 	/// </summary>
 	public virtual void OnTriggerEnter(Collider entity)
 	{
-		GameObject obj = ((Component)((Component)entity).gameObject.transform.parent).gameObject;
-		if (obj.tag == "Player" || (UnityEngine.Object)obj.GetComponent(typeof(PlayerControls)) != (UnityEngine.Object)null)
+		GameObject obj = entity.gameObject.transform.parent.gameObject;
+		if (obj.tag == "Player" || obj.GetComponent(typeof(PlayerControls)) != null)
 		{
-			((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_BUOY);
+			((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_BUOY);
 		}
 	}
 

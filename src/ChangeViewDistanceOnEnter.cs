@@ -20,10 +20,10 @@ public class ChangeViewDistanceOnEnter : MonoBehaviour
         {
             // The distance is compared before it is assigned, so it is set and printed once per
             // change rather than every frame the player stays inside.
-            if ((double) ((Camera) ((Component) Camera.mainCamera).GetComponent(typeof (Camera))).farClipPlane != (double) newViewDistance)
+            if (((Camera) Camera.mainCamera.GetComponent(typeof (Camera))).farClipPlane != newViewDistance)
             {
-                ((Camera) ((Component) Camera.mainCamera).GetComponent(typeof (Camera))).farClipPlane = newViewDistance;
-                MonoBehaviour.print((object) ((Camera) ((Component) Camera.mainCamera).GetComponent(typeof (Camera))).farClipPlane);
+                ((Camera) Camera.mainCamera.GetComponent(typeof (Camera))).farClipPlane = newViewDistance;
+                MonoBehaviour.print(((Camera) Camera.mainCamera.GetComponent(typeof (Camera))).farClipPlane);
             }
         }
     }

@@ -44,7 +44,7 @@ public class ChaseAI : MonoBehaviour {
 	public void  Start () {
 		vehicleScript = (Vehicle)transform.GetComponent(typeof(Vehicle));
 				
-		if(!(bool)playerVehicle) playerVehicle = GameObject.FindGameObjectWithTag("Player");
+		if(!playerVehicle) playerVehicle = GameObject.FindGameObjectWithTag("Player");
 		
 		// minimap icon
 		if(GameObject.Find("Camera_Minimap")) {

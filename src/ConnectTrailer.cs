@@ -16,7 +16,7 @@ public class ConnectTrailer : MonoBehaviour
         // When connectToPlayer is set, vehicle is replaced by the one held by InGameGUI on the
         // main camera.
         if (this.connectToPlayer)
-            this.vehicle = ((InGameGUI) ((Component) Camera.main).GetComponent(typeof (InGameGUI))).vehicle;
+            this.vehicle = ((InGameGUI) Camera.main.GetComponent(typeof (InGameGUI))).vehicle;
         if (!this.taComponent)
             this.taComponent = (TriggerArea) this.transform.GetComponent(typeof (TriggerArea));
     }
@@ -25,16 +25,16 @@ public class ConnectTrailer : MonoBehaviour
     {
         // This returns when already done, when the player is outside, when the trailer is already
         // parented to the vehicle, or when there is no Carriage.
-        if (this.isDone || !this.taComponent.isPlayerInside || (UnityEngine.Object) this.trailer.transform.parent == (UnityEngine.Object) this.vehicle.transform || !this.vehicle.GetComponent(typeof (Carriage)))
+        if (this.isDone || !this.taComponent.isPlayerInside || this.trailer.transform.parent == this.vehicle.transform || !this.vehicle.GetComponent(typeof (Carriage)))
             return;
         Carriage carriage = (Carriage) this.vehicle.GetComponent(typeof (Carriage));
         float num1 = Vector3.Distance(carriage.anchor.position, this.trailer.transform.position);
         // Coupling needs the anchor within 0.5 units of the trailer origin and headings less than
         // 60 degrees apart. It then happens once.
-        if ((double) num1 >= 0.5)
+        if (num1 >= 0.5f)
             return;
         float num2 = Vector3.Angle(this.vehicle.transform.forward, this.trailer.transform.forward);
-        if ((double) num2 >= 60.0)
+        if (num2 >= 60f)
             return;
         ((Carriage) this.vehicle.GetComponent(typeof (Carriage))).ConnectTrailer(this.trailer);
         this.isDone = true;

@@ -14,7 +14,7 @@ public class DisconnectTrailer : MonoBehaviour
     {
         // When connectedToPlayer is set, vehicle is taken from InGameGUI on the main camera.
         if (this.connectedToPlayer)
-            this.vehicle = ((InGameGUI) ((Component) Camera.main).GetComponent(typeof (InGameGUI))).vehicle;
+            this.vehicle = ((InGameGUI) Camera.main.GetComponent(typeof (InGameGUI))).vehicle;
         if (!this.taComponent)
             this.taComponent = (TriggerArea) this.transform.GetComponent(typeof (TriggerArea));
     }
@@ -23,7 +23,7 @@ public class DisconnectTrailer : MonoBehaviour
     {
         // This uncouples only with the player inside, a trailer connected, and absolute speed
         // below 1 in either direction. It happens once.
-        if (this.isDone || !this.taComponent.isPlayerInside || (!((Carriage) this.vehicle.GetComponent(typeof (Carriage))).connected || (double) Mathf.Abs(((Vehicle) this.vehicle.GetComponent(typeof (Vehicle))).currentSpeed) >= 1.0))
+        if (this.isDone || !this.taComponent.isPlayerInside || (!((Carriage) this.vehicle.GetComponent(typeof (Carriage))).connected || Mathf.Abs(((Vehicle) this.vehicle.GetComponent(typeof (Vehicle))).currentSpeed) >= 1f))
             return;
         ((Carriage) this.vehicle.GetComponent(typeof (Carriage))).DisconnectTrailer();
         this.isDone = true;

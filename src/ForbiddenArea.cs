@@ -11,6 +11,6 @@ public class ForbiddenArea : MonoBehaviour
         // root.
         if (!entity.transform.parent || entity.transform.parent.tag != "Player")
             return;
-        ((InGameGUI) ((Component) Camera.main).GetComponent(typeof (InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_OFFROAD);
+        ((InGameGUI) Camera.main.GetComponent(typeof (InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_OFFROAD);
     }
 }

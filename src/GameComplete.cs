@@ -32,7 +32,7 @@ public class GameComplete : MonoBehaviour
         if (entity.collider.gameObject.tag != "Player")
             return;
         GameComplete.completedTheGame = true;
-        Debug.Log((object) "I'm here");
+        Debug.Log("I'm here");
     }
 
     public virtual void Update()
@@ -48,24 +48,24 @@ public class GameComplete : MonoBehaviour
         // While this screen shows, the minimap and the player's InGameGUI are switched off on
         // every GUI pass.
         this.minimapObject.active = false;
-        ((Behaviour) (InGameGUI) this.Camera_Player.GetComponent(typeof (InGameGUI))).enabled = false;
-        GUILayout.BeginArea(new Rect(0.0f, 0.0f, (float) Screen.width, (float) Screen.height));
-        GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-        GUILayout.BeginVertical(new GUILayoutOption[0]);
+        ((InGameGUI) this.Camera_Player.GetComponent(typeof (InGameGUI))).enabled = false;
+        GUILayout.BeginArea(new Rect(0.0f, 0.0f, Screen.width, Screen.height));
+        GUILayout.BeginHorizontal();
+        GUILayout.BeginVertical();
         GUILayout.FlexibleSpace();
-        GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+        GUILayout.BeginHorizontal();
         // The texture is drawn centred at twice its size. A 200×100 texture on an 800×600 screen
         // covers (200,200) with size 400×200.
-        GUI.DrawTexture(new Rect((float) Screen.width * 0.5f - (float) this.gameComplete.width, (float) Screen.height * 0.5f - (float) this.gameComplete.height, (float) (this.gameComplete.width * 2), (float) (this.gameComplete.height * 2)), (Texture) this.gameComplete, ScaleMode.StretchToFill, true);
+        GUI.DrawTexture(new Rect(Screen.width * 0.5f - this.gameComplete.width, Screen.height * 0.5f - this.gameComplete.height, this.gameComplete.width * 2, this.gameComplete.height * 2), this.gameComplete, ScaleMode.StretchToFill, true);
         GUILayout.EndHorizontal();
         GUILayout.FlexibleSpace();
-        GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+        GUILayout.BeginHorizontal();
         GUILayout.FlexibleSpace();
         // The absolute Rect ignores the layout area: 250 px wide, centred, at 70% of screen
         // height.
-        if (GUI.Button(new Rect((float) (Screen.width / 2 - 125), (float) Screen.height * 0.7f, 250f, 48f), "Main menu"))
+        if (GUI.Button(new Rect(Screen.width / 2 - 125, Screen.height * 0.7f, 250f, 48f), "Main menu"))
         {
-            Debug.Log((object) "Load Level");
+            Debug.Log("Load Level");
             ((InGameGUI) this.Camera_Player.GetComponent(typeof (InGameGUI))).clickAS.Play();
             Application.LoadLevel(1);
             // The flag is cleared here because static state carries into the loaded level.

@@ -21,28 +21,28 @@ public class LevelController : MonoBehaviour
 	{
 		if (typeof(GlobalVariables) != null)
 		{
-			GlobalVariables.SetLevelController((LevelController)((Component)this).gameObject.GetComponent(typeof(LevelController)));
+			GlobalVariables.SetLevelController((LevelController)this.gameObject.GetComponent(typeof(LevelController)));
 		}
-		if (((System.Array)missionObjects).Length == 0)
+		if (missionObjects.Length == 0)
 		{
 			return;
 		}
 		int num = 0;
 		GameObject[] array = missionObjects;
-		for (int length = ((System.Array)array).Length; num < length; num++)
+		for (int length = array.Length; num < length; num++)
 		{
-			if ((bool)array[num] && ((MissionController)array[num].GetComponent(typeof(MissionController))).missionID == GlobalVariables.GetCurrentMission())
+			if (array[num] && ((MissionController)array[num].GetComponent(typeof(MissionController))).missionID == GlobalVariables.GetCurrentMission())
 			{
 				activeMission = array[num];
 			}
-			if ((UnityEngine.Object)array[num] != (UnityEngine.Object)null)
+			if (array[num] != null)
 			{
 				array[num].SetActiveRecursively(false);
 			}
 		}
 		// Falls back to the first mission when no ID matched, so an unknown mission number still
 		// loads a level.
-		if (!(bool)activeMission && (bool)missionObjects[0])
+		if (!activeMission && missionObjects[0])
 		{
 			activeMission = missionObjects[0];
 		}

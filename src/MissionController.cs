@@ -29,35 +29,35 @@ public class MissionController : MonoBehaviour
 	{
 		if (typeof(GlobalVariables) != null)
 		{
-			GlobalVariables.SetMissionController((MissionController)((Component)this).gameObject.GetComponent(typeof(MissionController)));
+			GlobalVariables.SetMissionController((MissionController)this.gameObject.GetComponent(typeof(MissionController)));
 		}
 		activeObjectiveID = 0;
 		levelCompleted = false;
-		if (((System.Array)objectives).Length > 0)
+		if (objectives.Length > 0)
 		{
 			activeObjective = objectives[activeObjectiveID];
-			if ((UnityEngine.Object)activeObjective != (UnityEngine.Object)null)
+			if (activeObjective != null)
 			{
 				activeObjective.Activate();
 			}
 		}
 		if (startMessageBody.Length > 0)
 		{
-			((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).ShowStartMessage(startMessageHeader, startMessageBody);
+			((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).ShowStartMessage(startMessageHeader, startMessageBody);
 		}
 	}
 
 	public virtual void Update()
 	{
-		if (((System.Array)objectives).Length != 0)
+		if (objectives.Length != 0)
 		{
-			if ((UnityEngine.Object)activeObjective != (UnityEngine.Object)null)
+			if (activeObjective != null)
 			{
 				if (activeObjective.isCompleted)
 				{
 					// Completing the last objective ends the level once; levelCompleted stops any
 					// repeat in later frames.
-					if (activeObjectiveID + 1 == ((System.Array)objectives).Length && !levelCompleted)
+					if (activeObjectiveID + 1 == objectives.Length && !levelCompleted)
 					{
 						LevelCompleted();
 					}
@@ -87,7 +87,7 @@ public class MissionController : MonoBehaviour
 		activeObjectiveID++;
 		this.activeObjective = objectives[activeObjectiveID];
 		activeObjective.Activate();
-		((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).ObjectiveCompleted(activeObjective.objectiveText);
+		((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).ObjectiveCompleted(activeObjective.objectiveText);
 	}
 
 	public virtual void LevelCompleted()
@@ -96,7 +96,7 @@ public class MissionController : MonoBehaviour
 		// Saves the completed mission under the key "Mission" plus the mission number, e.g.
 		// "Mission3" set to 1.
 		GlobalVariables.MissionCompleted(GlobalVariables.GetCurrentMission());
-		((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).LevelCompleted();
+		((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).LevelCompleted();
 		PlayerPrefs.SetInt("Mission" + GlobalVariables.GetCurrentMission(), 1);
 	}
 

@@ -54,13 +54,13 @@ public class Objective : MonoBehaviour
 	public virtual void Start()
 	{
 		activeObjectID = 0;
-		if ((bool)GameObject.Find("Camera_Minimap"))
+		if (GameObject.Find("Camera_Minimap"))
 		{
 			minimap = (Minimap)GameObject.Find("Camera_Minimap").GetComponent(typeof(Minimap));
 		}
 		if (!ingameGUI)
 		{
-			ingameGUI = (InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI));
+			ingameGUI = (InGameGUI)Camera.main.GetComponent(typeof(InGameGUI));
 		}
 		if (!vehicle)
 		{
@@ -78,13 +78,13 @@ public class Objective : MonoBehaviour
 		{
 			return;
 		}
-		if ((bool)activeObject && (bool)activeObject.GetComponent(typeof(Checkpoint)) && ((Checkpoint)activeObject.GetComponent(typeof(Checkpoint))).CheckpointReached())
+		if (activeObject && activeObject.GetComponent(typeof(Checkpoint)) && ((Checkpoint)activeObject.GetComponent(typeof(Checkpoint))).CheckpointReached())
 		{
-			if ((bool)minimap)
+			if (minimap)
 			{
 				minimap.RemoveGameObject(activeObject);
 			}
-			if (activeObjectID + 1 == ((System.Array)objectList).Length)
+			if (activeObjectID + 1 == objectList.Length)
 			{
 				ObjectiveCompleted();
 				if (FinalMission)
@@ -101,7 +101,7 @@ public class Objective : MonoBehaviour
 		// passes.
 		if (hasTimeLimit && !(timer >= Time.fixedTime))
 		{
-			((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_TIMEOUT);
+			((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_TIMEOUT);
 		}
 	}
 
@@ -113,9 +113,9 @@ public class Objective : MonoBehaviour
 	{
 		if (!ingameGUI)
 		{
-			ingameGUI = (InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI));
+			ingameGUI = (InGameGUI)Camera.main.GetComponent(typeof(InGameGUI));
 		}
-		if (((System.Array)objectList).Length == 0)
+		if (objectList.Length == 0)
 		{
 			return;
 		}
@@ -124,15 +124,15 @@ public class Objective : MonoBehaviour
 		activeObjectID = 0;
 		this.activeObject = objectList[activeObjectID];
 		((Checkpoint)activeObject.GetComponent(typeof(Checkpoint))).Activate();
-		if (!minimap && (bool)GameObject.Find("Camera_Minimap"))
+		if (!minimap && GameObject.Find("Camera_Minimap"))
 		{
 			minimap = (Minimap)GameObject.Find("Camera_Minimap").GetComponent(typeof(Minimap));
 		}
-		if ((bool)minimap)
+		if (minimap)
 		{
 			// The last checkpoint gets the flag icon and all others the green icon, e.g. with
 			// three checkpoints only index 2 is flagged.
-			if (activeObjectID + 1 == ((System.Array)objectList).Length)
+			if (activeObjectID + 1 == objectList.Length)
 			{
 				minimap.AddGameObject(activeObject, GlobalVariables.MINIMAP_ICON_FLAG);
 			}
@@ -141,11 +141,11 @@ public class Objective : MonoBehaviour
 				minimap.AddGameObject(activeObject, GlobalVariables.MINIMAP_ICON_GREEN);
 			}
 		}
-		if ((bool)activeObject.transform.Find("Marker"))
+		if (activeObject.transform.Find("Marker"))
 		{
-			((Component)activeObject.transform.Find("Marker")).renderer.enabled = true;
+			activeObject.transform.Find("Marker").renderer.enabled = true;
 		}
-		((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).SetObjectiveText(objectiveText);
+		((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).SetObjectiveText(objectiveText);
 		if (hasTimeLimit)
 		{
 			// Deadline is the limit plus the current fixed time, e.g. 600 + 12.5 gives 612.5.
@@ -160,35 +160,35 @@ public class Objective : MonoBehaviour
 	/// </summary>
 	public virtual void SetNextObject()
 	{
-		if (activeObjectID + 1 != ((System.Array)objectList).Length)
+		if (activeObjectID + 1 != objectList.Length)
 		{
-			if ((bool)activeObject.transform.Find("Marker"))
+			if (activeObject.transform.Find("Marker"))
 			{
-				((Component)activeObject.transform.Find("Marker")).renderer.enabled = false;
+				activeObject.transform.Find("Marker").renderer.enabled = false;
 			}
 			((Checkpoint)activeObject.GetComponent(typeof(Checkpoint))).Deactivate();
 			activeObjectID++;
 			this.activeObject = objectList[activeObjectID];
 			((Checkpoint)activeObject.GetComponent(typeof(Checkpoint))).Activate();
-			if (activeObjectID + 1 == ((System.Array)objectList).Length)
+			if (activeObjectID + 1 == objectList.Length)
 			{
-				if ((bool)minimap)
+				if (minimap)
 				{
 					minimap.AddGameObject(activeObject, GlobalVariables.MINIMAP_ICON_FLAG);
 				}
-				((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).CheckpointReached();
+				((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).CheckpointReached();
 			}
 			else
 			{
-				if ((bool)minimap)
+				if (minimap)
 				{
 					minimap.AddGameObject(activeObject, GlobalVariables.MINIMAP_ICON_GREEN);
 				}
-				((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).CheckpointReached();
+				((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).CheckpointReached();
 			}
-			if ((bool)activeObject.transform.Find("Marker"))
+			if (activeObject.transform.Find("Marker"))
 			{
-				((Component)activeObject.transform.Find("Marker")).renderer.enabled = true;
+				activeObject.transform.Find("Marker").renderer.enabled = true;
 			}
 		}
 	}
@@ -199,17 +199,17 @@ public class Objective : MonoBehaviour
 	/// </summary>
 	public virtual void ObjectiveCompleted()
 	{
-		if ((bool)activeObject.transform.Find("Marker"))
+		if (activeObject.transform.Find("Marker"))
 		{
-			((Component)activeObject.transform.Find("Marker")).renderer.enabled = false;
+			activeObject.transform.Find("Marker").renderer.enabled = false;
 		}
-		if ((bool)minimap)
+		if (minimap)
 		{
 			minimap.RemoveGameObject(activeObject);
 		}
 		isCompleted = true;
 		isActive = false;
-		Debug.Log((object)"Ad is shown here and objective complete");
+		Debug.Log("Ad is shown here and objective complete");
 		GameObject gameObject = GameObject.Find("AdvertPlugin");
 		((AdMobUIManager)gameObject.GetComponent(typeof(AdMobUIManager))).displayAd = true;
 	}

@@ -27,7 +27,7 @@ public class PedestrianAI : MonoBehaviour
 	public virtual IEnumerator Start()
 	{
 		this.pedestrianManager = GlobalVariables.pedestrianManager;
-		this.controller = (CharacterController)((Component)((Component)this.transform).GetComponent(typeof(CharacterController)));
+		this.controller = (CharacterController)this.transform.GetComponent(typeof(CharacterController));
 		float randomNumber = UnityEngine.Random.Range((float)0, (float)1);
 		{
 			// This is true when the roll is above 0.5, so about half of all pedestrians start by
@@ -37,7 +37,7 @@ public class PedestrianAI : MonoBehaviour
 				this.reverse = true;
 			}
 		}
-		if (!((UnityEngine.Object)this.waypoint))
+		if (!this.waypoint)
 		{
 			this.FindNearestWaypoint();
 		}
@@ -52,12 +52,12 @@ public class PedestrianAI : MonoBehaviour
 	{
 		// Without a waypoint that has a Waypoint component, the pedestrian stands still and
 		// SimpleMove isn't called.
-		if (!((UnityEngine.Object)this.waypoint) || !(bool)((UnityEngine.Object)((Waypoint)this.waypoint.GetComponent(typeof(Waypoint)))))
+		if (!this.waypoint || !this.waypoint.GetComponent(typeof(Waypoint)))
 		{
 			return;
 		}
 		Waypoint thisWaypoint = (Waypoint)this.waypoint.GetComponent(typeof(Waypoint));
-		var distanceToWaypoint = Vector3.Distance(((Component)this).transform.position, this.waypoint.transform.position);
+		var distanceToWaypoint = Vector3.Distance(this.transform.position, this.waypoint.transform.position);
 		{
 			if (1 > (distanceToWaypoint >= thisWaypoint.range ? 1 : 0))
 			{
@@ -65,14 +65,14 @@ public class PedestrianAI : MonoBehaviour
 			}
 		}
 		// FindWaypoint clears the waypoint when the marker has no links in either direction.
-		if (!((UnityEngine.Object)this.waypoint))
+		if (!this.waypoint)
 		{
 			return;
 		}
 		this.LookAtWaypoint();
 		// SimpleMove applies gravity itself and takes speed in units per second, so deltaTime
 		// isn't applied here.
-		controller.SimpleMove(((Component)this).transform.forward * this.speed);
+		controller.SimpleMove(this.transform.forward * this.speed);
 	}
 
 	private void LookAtWaypoint()
@@ -80,15 +80,15 @@ public class PedestrianAI : MonoBehaviour
 		var difference = this.waypoint.transform.position;
 		Vector3 targetDir;
 		Vector3 newDir;
-		float ownHeight = ((Component)this).transform.position.y;
+		float ownHeight = this.transform.position.y;
 		// This moves the waypoint marker itself to this pedestrian's height. targetDir uses the
 		// copy taken before the move.
 		var levelledPosition = this.waypoint.transform.position;
 		levelledPosition.y = ownHeight;
 		this.waypoint.transform.position = levelledPosition;
-		targetDir = difference - ((Component)this).transform.position;
+		targetDir = difference - this.transform.position;
 		// The turn is blended over several frames. At 60 fps the blend factor is about 0.17.
-		newDir = Vector3.Lerp(((Component)this).transform.forward, targetDir.normalized, UnityEngine.Time.deltaTime * 10);
+		newDir = Vector3.Lerp(this.transform.forward, targetDir.normalized, UnityEngine.Time.deltaTime * 10);
 		{
 			// Blending between almost opposite directions gives a near-zero vector, so the code
 			// snaps to the target direction to give LookAt a usable heading.
@@ -97,7 +97,7 @@ public class PedestrianAI : MonoBehaviour
 				newDir = targetDir.normalized;
 			}
 		}
-		((Component)this).transform.LookAt(((Component)this).transform.position + newDir);
+		this.transform.LookAt(this.transform.position + newDir);
 	}
 
 	/// <summary>
@@ -144,10 +144,10 @@ public class PedestrianAI : MonoBehaviour
 					{
 						if (tempCounter == waypointChance || tempCounter == countWaypoints.Length)
 						{
-							if ((UnityEngine.Object)waypointObj != (UnityEngine.Object)null)
+							if (waypointObj != null)
 							{
 								this.waypoint = waypointObj;
-								return (UnityEngine.Object)this.waypoint != (UnityEngine.Object)null;
+								return this.waypoint != null;
 							}
 						}
 					}
@@ -169,7 +169,7 @@ public class PedestrianAI : MonoBehaviour
 		GameObject nearestWaypoint = null;
 		foreach (GameObject gameObject in foundWaypoints)
 		{
-			float distanceBetween = Vector3.Distance(((Component)this).transform.position, gameObject.transform.position);
+			float distanceBetween = Vector3.Distance(this.transform.position, gameObject.transform.position);
 			{
 				// The comparison is strict, so on a tie the waypoint found first wins.
 				if (1 > (distanceBetween >= nearestDistance ? 1 : 0))
@@ -180,7 +180,7 @@ public class PedestrianAI : MonoBehaviour
 			}
 		}
 		{
-			if ((bool)((UnityEngine.Object)nearestWaypoint))
+			if (nearestWaypoint)
 			{
 				this.waypoint = nearestWaypoint;
 			}

@@ -49,11 +49,11 @@ public class PedestrianManager : MonoBehaviour
 	{
 		if (typeof(GlobalVariables) != null)
 		{
-			GlobalVariables.SetPedestrianManager((PedestrianManager)((Component)this).gameObject.GetComponent(typeof(PedestrianManager)));
+			GlobalVariables.SetPedestrianManager((PedestrianManager)this.gameObject.GetComponent(typeof(PedestrianManager)));
 		}
 		// Pedestrians already placed in the scene count toward the limit and can be despawned like
 		// spawned ones.
-		pedestrians = (UnityScript.Lang.Array)(System.Array)GameObject.FindGameObjectsWithTag("Pedestrian");
+		pedestrians = (UnityScript.Lang.Array)GameObject.FindGameObjectsWithTag("Pedestrian");
 	}
 
 	/// <summary>
@@ -110,7 +110,7 @@ public class PedestrianManager : MonoBehaviour
 
 	public virtual void SpawnPedestrian(GameObject sp)
 	{
-		if (!(bool)sp || prefabs.Length == 0)
+		if (!sp || prefabs.Length == 0)
 		{
 			return;
 		}
@@ -123,7 +123,7 @@ public class PedestrianManager : MonoBehaviour
 
 	public virtual UnityScript.Lang.Array FindSpawnPoints(int count)
 	{
-		GameObject vehicle = ((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).vehicle;
+		GameObject vehicle = ((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).vehicle;
 		// The search sphere is centred ahead of the vehicle at twice its speed, clamped to
 		// 20..100, e.g. speed 30 gives 60.
 		float num = ((Vehicle)vehicle.GetComponent(typeof(Vehicle))).currentSpeed * 2;
@@ -146,13 +146,13 @@ public class PedestrianManager : MonoBehaviour
 			{
 				continue;
 			}
-			num2 = Vector3.Distance(vehicle.transform.position, ((Component)collider).transform.position);
+			num2 = Vector3.Distance(vehicle.transform.position, collider.transform.position);
 			// Keeps only waypoints strictly between minPlayerDistance and maxPlayerDistance from
 			// the vehicle, 80..200 by default.
 			if (!(num2 <= minPlayerDistance) && !(num2 >= maxPlayerDistance))
 			{
-				GameObject gameObject = ((Component)collider).gameObject;
-				array.Push((object)gameObject);
+				GameObject gameObject = collider.gameObject;
+				array.Push(gameObject);
 			}
 		}
 		if (array.length == 0)
@@ -165,20 +165,20 @@ public class PedestrianManager : MonoBehaviour
 		UnityScript.Lang.Array result = new UnityScript.Lang.Array();
 		foreach (GameObject spawnPoint in array)
 		{
-			float distance = Vector3.Distance(((Component)Camera.main).transform.position, spawnPoint.transform.position);
+			float distance = Vector3.Distance(Camera.main.transform.position, spawnPoint.transform.position);
 			Plane[] planes = GeometryUtility.CalculateFrustumPlanes(Camera.main);
 			// A point inside the camera frustum is used only when a raycast hits something short
 			// of it, meaning it is hidden behind geometry.
 			if (GeometryUtility.TestPlanesAABB(planes, spawnPoint.collider.bounds))
 			{
 				RaycastHit hitInfo = default(RaycastHit);
-				Vector3 normalized = (spawnPoint.transform.position - ((Component)Camera.main).transform.position).normalized;
-				if (!Physics.Raycast(((Component)Camera.main).transform.position, normalized, out hitInfo, distance - 1f))
+				Vector3 normalized = (spawnPoint.transform.position - Camera.main.transform.position).normalized;
+				if (!Physics.Raycast(Camera.main.transform.position, normalized, out hitInfo, distance - 1f))
 				{
 					continue;
 				}
 			}
-			result.Push((object)spawnPoint);
+			result.Push(spawnPoint);
 			found++;
 			if (found >= count)
 			{
@@ -194,13 +194,13 @@ public class PedestrianManager : MonoBehaviour
 		for (int num = pedestrians.length - 1; num >= 0; num--)
 		{
 			GameObject gameObject = (GameObject)pedestrians[num];
-			float num2 = Vector3.Distance(((Component)Camera.main).transform.position, gameObject.transform.position);
+			float num2 = Vector3.Distance(Camera.main.transform.position, gameObject.transform.position);
 			// Pedestrians beyond despawnDistance from the camera, 200 by default, are destroyed
 			// and removed from the list.
 			if (!(num2 <= despawnDistance))
 			{
 				UnityEngine.Object.Destroy((UnityEngine.Object)pedestrians[num]);
-				((System.Collections.CollectionBase)pedestrians).RemoveAt(num);
+				pedestrians.RemoveAt(num);
 			}
 		}
 	}
@@ -221,10 +221,10 @@ public class PedestrianManager : MonoBehaviour
 		for (int num = pedestrians.length - 1; num >= 0; num--)
 		{
 			GameObject gameObject = (GameObject)pedestrians[num];
-			if ((UnityEngine.Object)p == (UnityEngine.Object)gameObject)
+			if (p == gameObject)
 			{
 				UnityEngine.Object.Destroy((UnityEngine.Object)pedestrians[num]);
-				((System.Collections.CollectionBase)pedestrians).RemoveAt(num);
+				pedestrians.RemoveAt(num);
 			}
 		}
 	}

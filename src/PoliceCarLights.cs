@@ -45,7 +45,7 @@ public class PoliceCarLights : MonoBehaviour
             return;
         GameObject[] gameObjectArray;
         // timer holds an absolute Time.fixedTime at which the next switch is due.
-        if ((double) Time.fixedTime <= (double) timer)
+        if (Time.fixedTime <= timer)
             return;
         timer = Time.fixedTime + switchTime;
         // Status 1 shows red and moves to 2. Status 2 shows blue and moves to 1. Any other value

@@ -12,7 +12,7 @@ public class RotateTarget : MonoBehaviour
     public virtual void Start()
     {
         // Range(0, 10) returns 0 to 9, so 6 to 9 reverse the direction: a 40% chance.
-        if (this.randomInverseDirection == true && (double) UnityEngine.Random.Range(0, 10) > 5.0)
+        if (this.randomInverseDirection == true && UnityEngine.Random.Range(0, 10) > 5)
             this.rotationPerUpdate = -this.rotationPerUpdate;
     }
 

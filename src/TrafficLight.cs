@@ -56,7 +56,7 @@ public class TrafficLight : MonoBehaviour
         // way. Red-and-yellow is not checked.
         if (this.status != 0 || triggerArea2.isPlayerInside != flag || this.correctDirection != flag)
             return;
-        ((InGameGUI) ((Component) Camera.main).GetComponent(typeof (InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_OFFENCE);
+        ((InGameGUI) Camera.main.GetComponent(typeof (InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_OFFENCE);
     }
 
     /// <summary>

@@ -30,13 +30,13 @@ public class TrafficLightController : MonoBehaviour
     public virtual void Start()
     {
         this.numberOfGroups = 0;
-        if ((long) ((Array) this.trafficLightGroup1).Length > 0L)
+        if (this.trafficLightGroup1.Length > 0)
             ++this.numberOfGroups;
-        if ((long) ((Array) this.trafficLightGroup2).Length > 0L)
+        if (this.trafficLightGroup2.Length > 0)
             ++this.numberOfGroups;
-        if ((long) ((Array) this.trafficLightGroup3).Length > 0L)
+        if (this.trafficLightGroup3.Length > 0)
             ++this.numberOfGroups;
-        if ((long) ((Array) this.trafficLightGroup4).Length <= 0L)
+        if (this.trafficLightGroup4.Length <= 0)
             return;
         ++this.numberOfGroups;
     }
@@ -44,7 +44,7 @@ public class TrafficLightController : MonoBehaviour
     public virtual void Update()
     {
         // With no groups nothing runs. Each phase holds until Time.fixedTime reaches timer.
-        if (this.numberOfGroups == 0 || (double) Time.fixedTime < (double) this.timer)
+        if (this.numberOfGroups == 0 || Time.fixedTime < this.timer)
             return;
         if (this.outOfOrder)
             this.OutOfOrder();
@@ -121,7 +121,7 @@ public class TrafficLightController : MonoBehaviour
         else
             this.status = -1;
         GameObject[] gameObjectArray;
-        if ((long) ((Array) this.trafficLightGroup1).Length > 0L)
+        if (this.trafficLightGroup1.Length > 0)
         {
             gameObjectArray = this.trafficLightGroup1;
             int index2 = 0;
@@ -131,7 +131,7 @@ public class TrafficLightController : MonoBehaviour
                 ((TrafficLight) gameObjectArray[index2].GetComponent(typeof (TrafficLight))).SetOutOfOrder(true);
             }
         }
-        if ((long) ((Array) this.trafficLightGroup2).Length > 0L)
+        if (this.trafficLightGroup2.Length > 0)
         {
             gameObjectArray = this.trafficLightGroup2;
             int index2 = 0;
@@ -141,7 +141,7 @@ public class TrafficLightController : MonoBehaviour
                 ((TrafficLight) gameObjectArray[index2].GetComponent(typeof (TrafficLight))).SetOutOfOrder(true);
             }
         }
-        if ((long) ((Array) this.trafficLightGroup3).Length > 0L)
+        if (this.trafficLightGroup3.Length > 0)
         {
             gameObjectArray = this.trafficLightGroup3;
             int index2 = 0;
@@ -151,7 +151,7 @@ public class TrafficLightController : MonoBehaviour
                 ((TrafficLight) gameObjectArray[index2].GetComponent(typeof (TrafficLight))).SetOutOfOrder(true);
             }
         }
-        if ((long) ((Array) this.trafficLightGroup4).Length > 0L)
+        if (this.trafficLightGroup4.Length > 0)
         {
             gameObjectArray = this.trafficLightGroup4;
             int index2 = 0;

@@ -32,7 +32,7 @@ public class Trailer : MonoBehaviour
         {
             // A contact counts as a crash only if neither collider is a wheel and the relative
             // speed exceeds 5. crashed is never cleared here.
-            if (!contactPointArray[index].thisCollider.GetComponent(typeof (WheelCollider)) && !contactPointArray[index].otherCollider.GetComponent(typeof (WheelCollider)) && !this.crashed && (double) collision.relativeVelocity.magnitude > 5.0)
+            if (!contactPointArray[index].thisCollider.GetComponent(typeof (WheelCollider)) && !contactPointArray[index].otherCollider.GetComponent(typeof (WheelCollider)) && !this.crashed && collision.relativeVelocity.magnitude > 5f)
             {
                 this.crashed = true;
                 break;

@@ -60,10 +60,10 @@ public class VehicleAI : MonoBehaviour
 
 	public virtual void Start()
 	{
-		this.vehicleScript = (Vehicle)((Component)((Component)this.transform).GetComponent(typeof(Vehicle)));
+		this.vehicleScript = (Vehicle)this.transform.GetComponent(typeof(Vehicle));
 		this.vehicleManager = GlobalVariables.vehicleManager;
 		{
-			if (!((UnityEngine.Object)this.waypoint))
+			if (!this.waypoint)
 			{
 				this.FindNearestWaypoint();
 			}
@@ -73,14 +73,14 @@ public class VehicleAI : MonoBehaviour
 	public virtual void Update()
 	{
 		// Without a Vehicle component the AI issues no controls.
-		if ((UnityEngine.Object)this.vehicleScript == (UnityEngine.Object)null)
+		if (this.vehicleScript == null)
 		{
 			return;
 		}
 		{
 			// Once there is no waypoint, or the path is finished, the vehicle holds straight with
 			// the brake on.
-			if ((UnityEngine.Object)this.waypoint != (UnityEngine.Object)null && 1 > (this.pathFinished ? 1 : 0))
+			if (this.waypoint != null && 1 > (this.pathFinished ? 1 : 0))
 			{
 				this.NavigateTowardsWaypoint();
 				{
@@ -128,18 +128,18 @@ public class VehicleAI : MonoBehaviour
 				if (this.pathFinished)
 				{
 					{
-						if ((bool)((UnityEngine.Object)this.vehicleManager))
+						if (this.vehicleManager)
 						{
-							this.vehicleManager.RemoveVehicle(((Component)this).gameObject);
+							this.vehicleManager.RemoveVehicle(this.gameObject);
 						}
 						else
 						{
-							UnityEngine.Object.Destroy(((Component)this).gameObject);
+							UnityEngine.Object.Destroy(this.gameObject);
 						}
 					}
 				}
 				Waypoint thisWaypoint = (Waypoint)this.waypoint.GetComponent(typeof(Waypoint));
-				var distanceToWaypoint = Vector3.Distance(((Component)this).transform.position, this.waypoint.transform.position);
+				var distanceToWaypoint = Vector3.Distance(this.transform.position, this.waypoint.transform.position);
 				{
 					// On reaching the waypoint's range, the vehicle moves to the next one. With no
 					// next one it is removed through the manager, or destroyed if there is no
@@ -150,13 +150,13 @@ public class VehicleAI : MonoBehaviour
 							if (1 > (this.FindWaypoint() ? 1 : 0))
 							{
 								{
-									if ((bool)((UnityEngine.Object)this.vehicleManager))
+									if (this.vehicleManager)
 									{
-										this.vehicleManager.RemoveVehicle(((Component)this).gameObject);
+										this.vehicleManager.RemoveVehicle(this.gameObject);
 									}
 									else
 									{
-										UnityEngine.Object.Destroy(((Component)this).gameObject);
+										UnityEngine.Object.Destroy(this.gameObject);
 									}
 								}
 							}
@@ -166,7 +166,7 @@ public class VehicleAI : MonoBehaviour
 					{
 						// Direction to the waypoint in local space, flattened. The angle is 0
 						// straight ahead and 180 directly behind.
-						Vector3 targetLocalPos = ((Component)this).transform.InverseTransformPoint(this.waypoint.transform.position).normalized;
+						Vector3 targetLocalPos = this.transform.InverseTransformPoint(this.waypoint.transform.position).normalized;
 						targetLocalPos.y = 0;
 						float targetAngle = Vector3.Angle(Vector3.forward, targetLocalPos);
 						// For reverse waypoints the angle is measured from the rear.
@@ -243,7 +243,7 @@ public class VehicleAI : MonoBehaviour
 		{
 			// A red-type status (0 or 3) on a working light blocks the path and skips the
 			// raycasts.
-			if ((UnityEngine.Object)this.checkTrafficLight != (UnityEngine.Object)null && (UnityEngine.Object)((TrafficLight)this.checkTrafficLight.GetComponent(typeof(TrafficLight))) != (UnityEngine.Object)null && !((TrafficLight)this.checkTrafficLight.GetComponent(typeof(TrafficLight))).outOfOrder)
+			if (this.checkTrafficLight != null && (TrafficLight)this.checkTrafficLight.GetComponent(typeof(TrafficLight)) != null && !((TrafficLight)this.checkTrafficLight.GetComponent(typeof(TrafficLight))).outOfOrder)
 			{
 				this.tlStatus = ((TrafficLight)this.checkTrafficLight.GetComponent(typeof(TrafficLight))).status;
 				{
@@ -276,16 +276,16 @@ public class VehicleAI : MonoBehaviour
 			{
 				startPoint = this.rearRaycastPoint.transform.position;
 				// Three parallel rays, 2 units apart sideways, bent towards the current steering.
-				leftPoint = this.rearRaycastPoint.transform.position - ((Component)this).transform.right * 2;
-				rightPoint = this.rearRaycastPoint.transform.position + ((Component)this).transform.right * 2;
-				rayDirection = (Vector3.Normalize(((((Component)this).transform.forward * -1) + (((Component)this).transform.right * this.vehicleScript.steer))));
+				leftPoint = this.rearRaycastPoint.transform.position - this.transform.right * 2;
+				rightPoint = this.rearRaycastPoint.transform.position + this.transform.right * 2;
+				rayDirection = (Vector3.Normalize(((this.transform.forward * -1) + (this.transform.right * this.vehicleScript.steer))));
 			}
 			else
 			{
 				startPoint = this.frontRaycastPoint.transform.position;
-				leftPoint = this.frontRaycastPoint.transform.position - ((Component)this).transform.right * 2;
-				rightPoint = this.frontRaycastPoint.transform.position + ((Component)this).transform.right * 2;
-				rayDirection = (Vector3.Normalize(((((Component)this).transform.forward) + (((Component)this).transform.right * this.vehicleScript.steer))));
+				leftPoint = this.frontRaycastPoint.transform.position - this.transform.right * 2;
+				rightPoint = this.frontRaycastPoint.transform.position + this.transform.right * 2;
+				rayDirection = (Vector3.Normalize(((this.transform.forward) + (this.transform.right * this.vehicleScript.steer))));
 			}
 		}
 		{
@@ -320,7 +320,7 @@ public class VehicleAI : MonoBehaviour
 		int randomWaypoint = 0;
 		GameObject[] countWaypoints = null;
 		{
-			if ((UnityEngine.Object)findWaypoint != (UnityEngine.Object)null)
+			if (findWaypoint != null)
 			{
 				countWaypoints = findWaypoint.nextWaypoints;
 				counter = countWaypoints.Length;
@@ -342,7 +342,7 @@ public class VehicleAI : MonoBehaviour
 					{
 						if (tempCounter == randomWaypoint || tempCounter == counter)
 						{
-							if ((UnityEngine.Object)waypointObj != (UnityEngine.Object)null)
+							if (waypointObj != null)
 							{
 								this.waypoint = waypointObj;
 								this.waypointSpeed = ((Waypoint)this.waypoint.GetComponent(typeof(Waypoint))).speed;
@@ -371,7 +371,7 @@ public class VehicleAI : MonoBehaviour
 		GameObject nearestWaypoint = null;
 		foreach (GameObject gameObject in foundWaypoints)
 		{
-			float distanceBetween = Vector3.Distance(((Component)this).transform.position, gameObject.transform.position);
+			float distanceBetween = Vector3.Distance(this.transform.position, gameObject.transform.position);
 			{
 				if (1 > (distanceBetween >= nearestDistance ? 1 : 0))
 				{
@@ -381,7 +381,7 @@ public class VehicleAI : MonoBehaviour
 			}
 		}
 		{
-			if ((bool)((UnityEngine.Object)nearestWaypoint))
+			if (nearestWaypoint)
 			{
 				this.waypoint = nearestWaypoint;
 				this.waypointSpeed = ((Waypoint)this.waypoint.GetComponent(typeof(Waypoint))).speed;

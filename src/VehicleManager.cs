@@ -49,10 +49,10 @@ public class VehicleManager : MonoBehaviour
 	{
 		if (typeof(GlobalVariables) != null)
 		{
-			GlobalVariables.SetVehicleManager((VehicleManager)((Component)this).gameObject.GetComponent(typeof(VehicleManager)));
+			GlobalVariables.SetVehicleManager((VehicleManager)this.gameObject.GetComponent(typeof(VehicleManager)));
 		}
 		// AI vehicles already in the scene count toward the limit and can be despawned.
-		vehicles = (UnityScript.Lang.Array)(System.Array)GameObject.FindGameObjectsWithTag("AI");
+		vehicles = (UnityScript.Lang.Array)GameObject.FindGameObjectsWithTag("AI");
 	}
 
 	/// <summary>
@@ -109,7 +109,7 @@ public class VehicleManager : MonoBehaviour
 
 	public virtual void SpawnVehicle(GameObject sp)
 	{
-		if (!(bool)sp || prefabs.Length == 0)
+		if (!sp || prefabs.Length == 0)
 		{
 			return;
 		}
@@ -123,7 +123,7 @@ public class VehicleManager : MonoBehaviour
 
 	public virtual UnityScript.Lang.Array FindSpawnPoints(int count)
 	{
-		GameObject vehicle = ((InGameGUI)((Component)Camera.main).GetComponent(typeof(InGameGUI))).vehicle;
+		GameObject vehicle = ((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).vehicle;
 		// The search sphere is centred ahead of the player at twice its speed, clamped to 20..100,
 		// inside a radius of 150.
 		float num = ((Vehicle)vehicle.GetComponent(typeof(Vehicle))).currentSpeed * 2;
@@ -146,13 +146,13 @@ public class VehicleManager : MonoBehaviour
 			{
 				continue;
 			}
-			num2 = Vector3.Distance(vehicle.transform.position, ((Component)collider).transform.position);
+			num2 = Vector3.Distance(vehicle.transform.position, collider.transform.position);
 			// Keeps only spawn points strictly between 80 and 200 units from the player by
 			// default.
 			if (!(num2 <= minPlayerDistance) && !(num2 >= maxPlayerDistance))
 			{
-				GameObject gameObject = ((Component)collider).gameObject;
-				array.Push((object)gameObject);
+				GameObject gameObject = collider.gameObject;
+				array.Push(gameObject);
 			}
 		}
 		if (array.length == 0)
@@ -171,20 +171,20 @@ public class VehicleManager : MonoBehaviour
 			{
 				continue;
 			}
-			float distance = Vector3.Distance(((Component)Camera.main).transform.position, spawnPoint.transform.position);
+			float distance = Vector3.Distance(Camera.main.transform.position, spawnPoint.transform.position);
 			Plane[] planes = GeometryUtility.CalculateFrustumPlanes(Camera.main);
 			// A point inside the camera frustum is used only when a raycast hits something other
 			// than the point itself before reaching it.
 			if (GeometryUtility.TestPlanesAABB(planes, spawnPoint.collider.bounds))
 			{
 				RaycastHit hitInfo = default(RaycastHit);
-				Vector3 normalized = (spawnPoint.transform.position - ((Component)Camera.main).transform.position).normalized;
-				if (!Physics.Raycast(((Component)Camera.main).transform.position, normalized, out hitInfo, distance) || hitInfo.collider == spawnPoint.collider)
+				Vector3 normalized = (spawnPoint.transform.position - Camera.main.transform.position).normalized;
+				if (!Physics.Raycast(Camera.main.transform.position, normalized, out hitInfo, distance) || hitInfo.collider == spawnPoint.collider)
 				{
 					continue;
 				}
 			}
-			result.Push((object)spawnPoint);
+			result.Push(spawnPoint);
 			found++;
 			if (found >= count)
 			{
@@ -201,13 +201,13 @@ public class VehicleManager : MonoBehaviour
 		for (int num = vehicles.length - 1; num >= 0; num--)
 		{
 			GameObject gameObject = (GameObject)vehicles[num];
-			if ((bool)gameObject)
+			if (gameObject)
 			{
-				float num2 = Vector3.Distance(((Component)Camera.main).transform.position, gameObject.transform.position);
+				float num2 = Vector3.Distance(Camera.main.transform.position, gameObject.transform.position);
 				if (!(num2 <= despawnDistance))
 				{
 					UnityEngine.Object.Destroy((UnityEngine.Object)vehicles[num]);
-					((System.Collections.CollectionBase)vehicles).RemoveAt(num);
+					vehicles.RemoveAt(num);
 				}
 			}
 		}
@@ -218,7 +218,7 @@ public class VehicleManager : MonoBehaviour
 		int num = 0;
 		foreach (GameObject gameObject in vehicles)
 		{
-			if ((bool)gameObject)
+			if (gameObject)
 			{
 				UnityEngine.Object.Destroy((UnityEngine.Object)vehicles[num]);
 			}
@@ -232,10 +232,10 @@ public class VehicleManager : MonoBehaviour
 		for (int num = vehicles.length - 1; num >= 0; num--)
 		{
 			GameObject gameObject = (GameObject)vehicles[num];
-			if ((UnityEngine.Object)v == (UnityEngine.Object)gameObject)
+			if (v == gameObject)
 			{
 				UnityEngine.Object.Destroy((UnityEngine.Object)vehicles[num]);
-				((System.Collections.CollectionBase)vehicles).RemoveAt(num);
+				vehicles.RemoveAt(num);
 			}
 		}
 	}

@@ -14,8 +14,8 @@ public class fps : MonoBehaviour
         // Without a GUIText the component disables itself, and Update never runs.
         if (!this.guiText)
         {
-            MonoBehaviour.print((object) "FramesPerSecond needs a GUIText component!");
-            ((Behaviour) this).enabled = false;
+            MonoBehaviour.print("FramesPerSecond needs a GUIText component!");
+            this.enabled = false;
         }
         else
             timeleft = this.updateInterval;
@@ -28,9 +28,9 @@ public class fps : MonoBehaviour
         // "60.00".
         accum += Time.timeScale / Time.deltaTime;
         ++frames;
-        if ((double) this.timeleft > 0.0)
+        if (this.timeleft > 0f)
             return;
-        this.guiText.text = "" + (accum / (float) frames).ToString("f2");
+        this.guiText.text = "" + (accum / frames).ToString("f2");
         timeleft = updateInterval;
         accum = 0.0f;
         frames = 0;
