@@ -57,18 +57,17 @@ public class DistanceFromPath : MonoBehaviour {
 	}
 	
 	public void  FindNearestWaypoint (){
-		GameObject[] go = null;
 		// Only objects tagged "ChaseWaypoint" are searched. If none lies within 10000, waypoint
 		// stays unset.
-		go = GameObject.FindGameObjectsWithTag("ChaseWaypoint");
+		GameObject[] foundWaypoints = GameObject.FindGameObjectsWithTag("ChaseWaypoint");
 		float minDist = 10000.0f;
 		GameObject nearestWaypoint = null;
 		
-		foreach(GameObject go2 in go) {
-			float distance = Vector3.Distance(transform.position, go2.transform.position);
+		foreach(GameObject wp in foundWaypoints) {
+			float distance = Vector3.Distance(transform.position, wp.transform.position);
 			
 			if(distance < minDist) {
-				nearestWaypoint = go2.gameObject;
+				nearestWaypoint = wp;
 				minDist = distance;
 			}
 		}

@@ -13,10 +13,6 @@ public class GameComplete : MonoBehaviour
     public GameObject minimapObject;
     public GameObject Camera_Player;
 
-    static GameComplete()
-    {
-    }
-
     public virtual void Start()
     {
     }

@@ -9,20 +9,13 @@ public class LevelController : MonoBehaviour
 
 	private GameObject activeMission;
 
-	public LevelController()
-	{
-	}
-
 	/// <summary>
 	/// Registers this instance globally, then activates only the mission whose missionID matches
 	/// the current mission, deactivating every other mission object.
 	/// </summary>
 	public virtual void Awake()
 	{
-		if (typeof(GlobalVariables) != null)
-		{
-			GlobalVariables.SetLevelController((LevelController)this.gameObject.GetComponent(typeof(LevelController)));
-		}
+		GlobalVariables.SetLevelController((LevelController)this.gameObject.GetComponent(typeof(LevelController)));
 		if (missionObjects.Length == 0)
 		{
 			return;
@@ -51,10 +44,7 @@ public class LevelController : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if (typeof(GlobalVariables) != null)
-		{
-			GlobalVariables.SetLevelController((LevelController)null);
-		}
+		GlobalVariables.SetLevelController((LevelController)null);
 	}
 
 	public virtual void Main()

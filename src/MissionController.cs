@@ -27,10 +27,7 @@ public class MissionController : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		if (typeof(GlobalVariables) != null)
-		{
-			GlobalVariables.SetMissionController((MissionController)this.gameObject.GetComponent(typeof(MissionController)));
-		}
+		GlobalVariables.SetMissionController((MissionController)this.gameObject.GetComponent(typeof(MissionController)));
 		activeObjectiveID = 0;
 		levelCompleted = false;
 		if (objectives.Length > 0)
@@ -72,10 +69,7 @@ public class MissionController : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if (typeof(GlobalVariables) != null)
-		{
-			GlobalVariables.SetMissionController((MissionController)null);
-		}
+		GlobalVariables.SetMissionController((MissionController)null);
 	}
 
 	/// <summary>

@@ -163,8 +163,7 @@ public class PedestrianAI : MonoBehaviour
 	/// </summary>
 	public virtual void FindNearestWaypoint()
 	{
-		GameObject[] foundWaypoints = null;
-		foundWaypoints = (GameObject.FindGameObjectsWithTag("CivilianWaypoint"));
+		GameObject[] foundWaypoints = GameObject.FindGameObjectsWithTag("CivilianWaypoint");
 		float nearestDistance = 10000;
 		GameObject nearestWaypoint = null;
 		foreach (GameObject gameObject in foundWaypoints)

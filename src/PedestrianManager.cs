@@ -47,10 +47,7 @@ public class PedestrianManager : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if (typeof(GlobalVariables) != null)
-		{
-			GlobalVariables.SetPedestrianManager((PedestrianManager)this.gameObject.GetComponent(typeof(PedestrianManager)));
-		}
+		GlobalVariables.SetPedestrianManager((PedestrianManager)this.gameObject.GetComponent(typeof(PedestrianManager)));
 		// Pedestrians already placed in the scene count toward the limit and can be despawned like
 		// spawned ones.
 		pedestrians = (UnityScript.Lang.Array)GameObject.FindGameObjectsWithTag("Pedestrian");
@@ -82,10 +79,7 @@ public class PedestrianManager : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if (typeof(GlobalVariables) != null)
-		{
-			GlobalVariables.SetPedestrianManager((PedestrianManager)null);
-		}
+		GlobalVariables.SetPedestrianManager((PedestrianManager)null);
 	}
 
 	public virtual void SpawnPedestrians(int count)
@@ -101,10 +95,9 @@ public class PedestrianManager : MonoBehaviour
 		{
 			return;
 		}
-		foreach (GameObject item in spawnPoints)
+		foreach (GameObject spawnPoint in spawnPoints)
 		{
-			GameObject current = item;
-			SpawnPedestrian(current);
+			SpawnPedestrian(spawnPoint);
 		}
 	}
 
@@ -137,9 +130,7 @@ public class PedestrianManager : MonoBehaviour
 		}
 		Vector3 val = vehicle.transform.position + vehicle.transform.forward * num;
 		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
-		Collider[] array2 = Physics.OverlapSphere(val, sphereRadius);
-		Collider[] array3 = array2;
-		foreach (Collider collider in array3)
+		foreach (Collider collider in Physics.OverlapSphere(val, sphereRadius))
 		{
 			float num2;
 			if (collider.tag != "CivilianWaypoint")

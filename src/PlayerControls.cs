@@ -71,14 +71,12 @@ public class PlayerControls : MonoBehaviour
         // this one, and the turned-over message below still shows.
         if (vehicleScript.crashed == true && !disableCrash)
         {
-            Camera gin = Camera.main;
-            ((InGameGUI)gin.GetComponent(typeof(InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_CRASH);
+            ((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_CRASH);
         }
 
         if (vehicleScript.turnedOver)
         {
-            Camera gin = Camera.main;
-            ((InGameGUI)gin.GetComponent(typeof(InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_CRASH);
+            ((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_CRASH);
         }
 
         if (controlsEnabled)

@@ -264,7 +264,6 @@ public class SoundController : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        bool v = true;
         // Outside gameplay (GUI inactive, paused, or time scale zero) every source is stopped.
         // Looping sources restart on the first in-game frame.
         if (!GlobalVariables.IsGUIActive() || GlobalVariables.IsPaused() || Time.timeScale == 0)
@@ -352,7 +351,7 @@ public class SoundController : MonoBehaviour
                 // && binds tighter than ||, so this means either the throttle is in the dead zone
                 // or the vehicle is braking. The engine fades slowly and idle returns; the engine
                 // stops once below 0.05.
-                if (throttle < 0.05f && throttle > -0.05f || vehicle.braking == v)
+                if (throttle < 0.05f && throttle > -0.05f || vehicle.braking)
                 {
                     engineAS.volume = Mathf.Lerp(engineAS.volume, 0, Time.deltaTime * 0.5f);
                     idleAS.volume = Mathf.Lerp(idleAS.volume, idleVolume, Time.deltaTime * 2);

@@ -32,8 +32,6 @@ public class TrafficLight : MonoBehaviour
 
     public virtual void Update()
     {
-        // flag is always true, so comparisons with it are plain boolean tests.
-        bool flag = true;
         // Out of order also stops AI notification and the red-light offence check.
         if (outOfOrder)
             return;
@@ -48,13 +46,13 @@ public class TrafficLight : MonoBehaviour
         TriggerArea triggerArea2 = (TriggerArea) this.playerDetector2.GetComponent(typeof (TriggerArea));
         // Direction is set only while exactly one detector holds the player. With both or neither,
         // the last value stays.
-        if (triggerArea1.isPlayerInside == flag && !triggerArea2.isPlayerInside)
+        if (triggerArea1.isPlayerInside && !triggerArea2.isPlayerInside)
             this.correctDirection = true;
-        else if (!triggerArea1.isPlayerInside && triggerArea2.isPlayerInside == flag)
+        else if (!triggerArea1.isPlayerInside && triggerArea2.isPlayerInside)
             this.correctDirection = false;
         // An offence is red (status 0) with the player in detector 2 after arriving the correct
         // way. Red-and-yellow is not checked.
-        if (this.status != 0 || triggerArea2.isPlayerInside != flag || this.correctDirection != flag)
+        if (this.status != 0 || !triggerArea2.isPlayerInside || !this.correctDirection)
             return;
         ((InGameGUI) Camera.main.GetComponent(typeof (InGameGUI))).ErrorMessage(GlobalVariables.ERROR_MESSAGE_OFFENCE);
     }
@@ -68,8 +66,7 @@ public class TrafficLight : MonoBehaviour
         if (newStatus == this.status)
             return;
         this.status = newStatus;
-        int num = this.status;
-        if (num == -1)
+        if (this.status == -1)
         {
             if (this.redLight1)
                 this.redLight1.renderer.enabled = false;
@@ -85,7 +82,7 @@ public class TrafficLight : MonoBehaviour
                 return;
             this.greenLight2.renderer.enabled = false;
         }
-        else if (num == 0)
+        else if (this.status == 0)
         {
             if (this.redLight1)
                 this.redLight1.renderer.enabled = true;
@@ -101,7 +98,7 @@ public class TrafficLight : MonoBehaviour
                 return;
             this.greenLight2.renderer.enabled = false;
         }
-        else if (num == 1)
+        else if (this.status == 1)
         {
             if (this.redLight1)
                 this.redLight1.renderer.enabled = true;
@@ -117,7 +114,7 @@ public class TrafficLight : MonoBehaviour
                 return;
             this.greenLight2.renderer.enabled = false;
         }
-        else if (num == 2)
+        else if (this.status == 2)
         {
             if (this.redLight1)
                 this.redLight1.renderer.enabled = false;
@@ -133,7 +130,7 @@ public class TrafficLight : MonoBehaviour
                 return;
             this.greenLight2.renderer.enabled = true;
         }
-        else if (num == 3)
+        else if (this.status == 3)
         {
             if (this.redLight1)
                 this.redLight1.renderer.enabled = false;

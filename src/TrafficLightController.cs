@@ -56,23 +56,22 @@ public class TrafficLightController : MonoBehaviour
     {
         // Phases run 1 for 2 s, then 2 for greenLightDuration, then 3 for yellowLightDuration,
         // then 0 for groupSwitchDelay. With the defaults each group's turn takes 23 s.
-        int status = this.status;
-        if (status == 0)
+        if (this.status == 0)
         {
             this.status = 1;
             this.timer = Time.fixedTime + 2f;
         }
-        else if (status == 1)
+        else if (this.status == 1)
         {
             this.status = 2;
             this.timer = Time.fixedTime + this.greenLightDuration;
         }
-        else if (status == 2)
+        else if (this.status == 2)
         {
             this.status = 3;
             this.timer = Time.fixedTime + this.yellowLightDuration;
         }
-        else if (status == 3)
+        else if (this.status == 3)
         {
             this.status = 0;
             this.timer = Time.fixedTime + this.groupSwitchDelay;
@@ -85,14 +84,13 @@ public class TrafficLightController : MonoBehaviour
             this.timer = 0.0f;
         }
         // IDs outside 1 to 4 fall back to group 1.
-        int activeGroupId = this.activeGroupID;
-        if (activeGroupId == 1)
+        if (this.activeGroupID == 1)
             this.activeGroup = this.trafficLightGroup1;
-        else if (activeGroupId == 2)
+        else if (this.activeGroupID == 2)
             this.activeGroup = this.trafficLightGroup2;
-        else if (activeGroupId == 3)
+        else if (this.activeGroupID == 3)
             this.activeGroup = this.trafficLightGroup3;
-        else if (activeGroupId == 4)
+        else if (this.activeGroupID == 4)
             this.activeGroup = this.trafficLightGroup4;
         else
             this.activeGroup = this.trafficLightGroup1;

@@ -119,7 +119,6 @@ public class VehicleAI : MonoBehaviour
 
 	private void NavigateTowardsWaypoint()
 	{
-		bool forward = true;
 		// After a reversing manoeuvre starts, the plan is frozen for 1.5 seconds so the vehicle
 		// can back up before replanning.
 		if (Time.fixedTime >= this.planningDelay)
@@ -170,7 +169,7 @@ public class VehicleAI : MonoBehaviour
 						targetLocalPos.y = 0;
 						float targetAngle = Vector3.Angle(Vector3.forward, targetLocalPos);
 						// For reverse waypoints the angle is measured from the rear.
-						if (thisWaypoint.reverse == forward)
+						if (thisWaypoint.reverse)
 						{
 							targetAngle = 180 - targetAngle;
 						}
@@ -190,7 +189,7 @@ public class VehicleAI : MonoBehaviour
 								this.planningDelay = Time.fixedTime + 1.5f;
 							}
 						}
-						if (thisWaypoint.reverse == forward)
+						if (thisWaypoint.reverse)
 						{
 							this.plannedThrottle *= -1;
 						}
@@ -365,8 +364,7 @@ public class VehicleAI : MonoBehaviour
 
 	public virtual void FindNearestWaypoint()
 	{
-		GameObject[] foundWaypoints = null;
-		foundWaypoints = (GameObject.FindGameObjectsWithTag("VehicleWaypoint"));
+		GameObject[] foundWaypoints = GameObject.FindGameObjectsWithTag("VehicleWaypoint");
 		float nearestDistance = 10000f;
 		GameObject nearestWaypoint = null;
 		foreach (GameObject gameObject in foundWaypoints)

@@ -47,10 +47,7 @@ public class VehicleManager : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if (typeof(GlobalVariables) != null)
-		{
-			GlobalVariables.SetVehicleManager((VehicleManager)this.gameObject.GetComponent(typeof(VehicleManager)));
-		}
+		GlobalVariables.SetVehicleManager((VehicleManager)this.gameObject.GetComponent(typeof(VehicleManager)));
 		// AI vehicles already in the scene count toward the limit and can be despawned.
 		vehicles = (UnityScript.Lang.Array)GameObject.FindGameObjectsWithTag("AI");
 	}
@@ -81,10 +78,7 @@ public class VehicleManager : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if (typeof(GlobalVariables) != null)
-		{
-			GlobalVariables.SetVehicleManager((VehicleManager)null);
-		}
+		GlobalVariables.SetVehicleManager((VehicleManager)null);
 	}
 
 	public virtual void SpawnVehicles(int count)
@@ -100,10 +94,9 @@ public class VehicleManager : MonoBehaviour
 		{
 			return;
 		}
-		foreach (GameObject item in spawnPoints)
+		foreach (GameObject spawnPoint in spawnPoints)
 		{
-			GameObject current = item;
-			SpawnVehicle(current);
+			SpawnVehicle(spawnPoint);
 		}
 	}
 
@@ -137,9 +130,7 @@ public class VehicleManager : MonoBehaviour
 		}
 		Vector3 val = vehicle.transform.position + vehicle.transform.forward * num;
 		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
-		Collider[] array2 = Physics.OverlapSphere(val, sphereRadius);
-		Collider[] array3 = array2;
-		foreach (Collider collider in array3)
+		foreach (Collider collider in Physics.OverlapSphere(val, sphereRadius))
 		{
 			float num2;
 			if (collider.tag != "VehicleSpawnPoint")
