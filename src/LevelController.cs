@@ -20,17 +20,15 @@ public class LevelController : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
-		GameObject[] array = missionObjects;
-		for (int length = array.Length; num < length; num++)
+		foreach (GameObject missionObject in missionObjects)
 		{
-			if (array[num] && ((MissionController)array[num].GetComponent(typeof(MissionController))).missionID == GlobalVariables.GetCurrentMission())
+			if (missionObject && ((MissionController)missionObject.GetComponent(typeof(MissionController))).missionID == GlobalVariables.GetCurrentMission())
 			{
-				activeMission = array[num];
+				activeMission = missionObject;
 			}
-			if (array[num] != null)
+			if (missionObject != null)
 			{
-				array[num].SetActiveRecursively(false);
+				missionObject.SetActiveRecursively(false);
 			}
 		}
 		// Falls back to the first mission when no ID matched, so an unknown mission number still

@@ -10,14 +10,8 @@ public class MaterialColor : MonoBehaviour
 
     public virtual void Start()
     {
-        int num = 0;
-        GameObject[] gameObjectArray = targets;
-        int index = 0;
-        for (int index2 = gameObjectArray.Length; index < index2; ++index)
-        {
-            // targets[i] gets colors[i], so colors needs at least as many entries as targets.
-            gameObjectArray[index].renderer.material.color = this.colors[num];
-            ++num;
-        }
+        // targets[i] gets colors[i], so colors needs at least as many entries as targets.
+        for (int i = 0; i < targets.Length; ++i)
+            targets[i].renderer.material.color = this.colors[i];
     }
 }

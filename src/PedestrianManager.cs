@@ -198,11 +198,9 @@ public class PedestrianManager : MonoBehaviour
 
 	public virtual void RemoveAll()
 	{
-		int num = 0;
-		foreach (GameObject gameObject in pedestrians)
+		foreach (GameObject pedestrian in pedestrians)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)pedestrians[num]);
-			num++;
+			UnityEngine.Object.Destroy(pedestrian);
 		}
 		pedestrians = new UnityScript.Lang.Array();
 	}

@@ -16,7 +16,6 @@ public class PoliceCarLights : MonoBehaviour
 
     public virtual void Start()
     {
-        GameObject[] gameObjectArray;
         // If either list is empty, flashing is disabled. Otherwise every light starts off until
         // the first switch.
         if (redLights.Length == 0 || blueLights.Length == 0)
@@ -25,14 +24,10 @@ public class PoliceCarLights : MonoBehaviour
         }
         else
         {
-            gameObjectArray = redLights;
-            int index2 = 0;
-            for (int index3 = gameObjectArray.Length; index2 < index3; ++index2)
-                gameObjectArray[index2].SetActiveRecursively(false);
-            gameObjectArray = blueLights;
-            int index5 = 0;
-            for (int index6 = gameObjectArray.Length; index5 < index6; ++index5)
-                gameObjectArray[index5].SetActiveRecursively(false);
+            foreach (GameObject light in redLights)
+                light.SetActiveRecursively(false);
+            foreach (GameObject light in blueLights)
+                light.SetActiveRecursively(false);
         }
         // The first switch comes after a random delay of up to half a second, which staggers
         // separate cars.
@@ -43,7 +38,6 @@ public class PoliceCarLights : MonoBehaviour
     {
         if (!isEnabled)
             return;
-        GameObject[] gameObjectArray;
         // timer holds an absolute Time.fixedTime at which the next switch is due.
         if (Time.fixedTime <= timer)
             return;
@@ -53,26 +47,18 @@ public class PoliceCarLights : MonoBehaviour
         if (status == 1)
         {
             status = 2;
-            gameObjectArray = redLights;
-            int index2 = 0;
-            for (int index3 = gameObjectArray.Length; index2 < index3; ++index2)
-                gameObjectArray[index2].SetActiveRecursively(true);
-            gameObjectArray = blueLights;
-            int index5 = 0;
-            for (int index6 = gameObjectArray.Length; index5 < index6; ++index5)
-                gameObjectArray[index5].SetActiveRecursively(false);
+            foreach (GameObject light in redLights)
+                light.SetActiveRecursively(true);
+            foreach (GameObject light in blueLights)
+                light.SetActiveRecursively(false);
         }
         else if (status == 2)
         {
             status = 1;
-            gameObjectArray = redLights;
-            int index2 = 0;
-            for (int index3 = gameObjectArray.Length; index2 < index3; ++index2)
-                gameObjectArray[index2].SetActiveRecursively(false);
-            gameObjectArray = blueLights;
-            int index5 = 0;
-            for (int index6 = gameObjectArray.Length; index5 < index6; ++index5)
-                gameObjectArray[index5].SetActiveRecursively(true);
+            foreach (GameObject light in redLights)
+                light.SetActiveRecursively(false);
+            foreach (GameObject light in blueLights)
+                light.SetActiveRecursively(true);
         }
         else
             status = 1;

@@ -94,11 +94,9 @@ public class TrafficLightController : MonoBehaviour
             this.activeGroup = this.trafficLightGroup4;
         else
             this.activeGroup = this.trafficLightGroup1;
-        GameObject[] gameObjectArray = this.activeGroup;
-        int index = 0;
         // Every entry in the group needs a TrafficLight component.
-        for (int index2 = gameObjectArray.Length; index < index2; ++index)
-            ((TrafficLight) gameObjectArray[index].GetComponent(typeof (TrafficLight))).SetStatus(this.status);
+        foreach (GameObject light in this.activeGroup)
+            ((TrafficLight) light.GetComponent(typeof (TrafficLight))).SetStatus(this.status);
         // The turn passes only after red is sent to the current group. The next group then begins
         // at red and yellow.
         if (this.status != 0)
@@ -118,45 +116,36 @@ public class TrafficLightController : MonoBehaviour
             this.status = 3;
         else
             this.status = -1;
-        GameObject[] gameObjectArray;
         if (this.trafficLightGroup1.Length > 0)
         {
-            gameObjectArray = this.trafficLightGroup1;
-            int index2 = 0;
-            for (int index3 = gameObjectArray.Length; index2 < index3; ++index2)
+            foreach (GameObject light in this.trafficLightGroup1)
             {
-                ((TrafficLight) gameObjectArray[index2].GetComponent(typeof (TrafficLight))).SetStatus(this.status);
-                ((TrafficLight) gameObjectArray[index2].GetComponent(typeof (TrafficLight))).SetOutOfOrder(true);
+                ((TrafficLight) light.GetComponent(typeof (TrafficLight))).SetStatus(this.status);
+                ((TrafficLight) light.GetComponent(typeof (TrafficLight))).SetOutOfOrder(true);
             }
         }
         if (this.trafficLightGroup2.Length > 0)
         {
-            gameObjectArray = this.trafficLightGroup2;
-            int index2 = 0;
-            for (int index3 = gameObjectArray.Length; index2 < index3; ++index2)
+            foreach (GameObject light in this.trafficLightGroup2)
             {
-                ((TrafficLight) gameObjectArray[index2].GetComponent(typeof (TrafficLight))).SetStatus(this.status);
-                ((TrafficLight) gameObjectArray[index2].GetComponent(typeof (TrafficLight))).SetOutOfOrder(true);
+                ((TrafficLight) light.GetComponent(typeof (TrafficLight))).SetStatus(this.status);
+                ((TrafficLight) light.GetComponent(typeof (TrafficLight))).SetOutOfOrder(true);
             }
         }
         if (this.trafficLightGroup3.Length > 0)
         {
-            gameObjectArray = this.trafficLightGroup3;
-            int index2 = 0;
-            for (int index3 = gameObjectArray.Length; index2 < index3; ++index2)
+            foreach (GameObject light in this.trafficLightGroup3)
             {
-                ((TrafficLight) gameObjectArray[index2].GetComponent(typeof (TrafficLight))).SetStatus(this.status);
-                ((TrafficLight) gameObjectArray[index2].GetComponent(typeof (TrafficLight))).SetOutOfOrder(true);
+                ((TrafficLight) light.GetComponent(typeof (TrafficLight))).SetStatus(this.status);
+                ((TrafficLight) light.GetComponent(typeof (TrafficLight))).SetOutOfOrder(true);
             }
         }
         if (this.trafficLightGroup4.Length > 0)
         {
-            gameObjectArray = this.trafficLightGroup4;
-            int index2 = 0;
-            for (int index3 = gameObjectArray.Length; index2 < index3; ++index2)
+            foreach (GameObject light in this.trafficLightGroup4)
             {
-                ((TrafficLight) gameObjectArray[index2].GetComponent(typeof (TrafficLight))).SetStatus(this.status);
-                ((TrafficLight) gameObjectArray[index2].GetComponent(typeof (TrafficLight))).SetOutOfOrder(true);
+                ((TrafficLight) light.GetComponent(typeof (TrafficLight))).SetStatus(this.status);
+                ((TrafficLight) light.GetComponent(typeof (TrafficLight))).SetOutOfOrder(true);
             }
         }
         // The flash period is groupSwitchDelay: with the default, 1 s on and 1 s off.

@@ -18,21 +18,17 @@ public class Trailer : MonoBehaviour
         // direct child of the trailer.
         if (this.centerOfMass)
             this.rigidbody.centerOfMass = this.centerOfMass.localPosition;
-        GameObject[] gameObjectArray = this.brakeLights;
-        int index = 0;
-        for (int index2 = gameObjectArray.Length; index < index2; ++index)
-            gameObjectArray[index].renderer.enabled = false;
+        foreach (GameObject brakeLight in this.brakeLights)
+            brakeLight.renderer.enabled = false;
     }
 
     public virtual void OnCollisionEnter(Collision collision)
     {
-        ContactPoint[] contactPointArray = collision.contacts;
-        int index = 0;
-        for (int index2 = contactPointArray.Length; index < index2; ++index)
+        foreach (ContactPoint contact in collision.contacts)
         {
             // A contact counts as a crash only if neither collider is a wheel and the relative
             // speed exceeds 5. crashed is never cleared here.
-            if (!contactPointArray[index].thisCollider.GetComponent(typeof (WheelCollider)) && !contactPointArray[index].otherCollider.GetComponent(typeof (WheelCollider)) && !this.crashed && collision.relativeVelocity.magnitude > 5f)
+            if (!contact.thisCollider.GetComponent(typeof (WheelCollider)) && !contact.otherCollider.GetComponent(typeof (WheelCollider)) && !this.crashed && collision.relativeVelocity.magnitude > 5f)
             {
                 this.crashed = true;
                 break;

@@ -206,14 +206,12 @@ public class VehicleManager : MonoBehaviour
 
 	public virtual void RemoveAll()
 	{
-		int num = 0;
-		foreach (GameObject gameObject in vehicles)
+		foreach (GameObject vehicle in vehicles)
 		{
-			if (gameObject)
+			if (vehicle)
 			{
-				UnityEngine.Object.Destroy((UnityEngine.Object)vehicles[num]);
+				UnityEngine.Object.Destroy(vehicle);
 			}
-			num++;
 		}
 		vehicles = new UnityScript.Lang.Array();
 	}
