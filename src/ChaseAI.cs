@@ -188,7 +188,7 @@ public class ChaseAI : MonoBehaviour {
 		
 		// The probe length is twice the speed, clamped to between min and max distance. For
 		// example, speed 15 gives 30, and speed 5 gives 20.
-		float colliderSize = rigidbody.velocity.magnitude * 2;
+		float rayLength = rigidbody.velocity.magnitude * 2;
 
 		// When reversing, rays are cast from the rear point. The two rays are offset 2 units to
 		// each side.
@@ -205,25 +205,25 @@ public class ChaseAI : MonoBehaviour {
 			rayDirSteer = Vector3.Normalize(transform.forward + transform.right * vehicleScript.steer);
 		}
 
-		if(colliderSize > maxRaycastDistance) colliderSize = maxRaycastDistance;
-		else if(colliderSize < minRaycastDistance) colliderSize = minRaycastDistance;
+		if(rayLength > maxRaycastDistance) rayLength = maxRaycastDistance;
+		else if(rayLength < minRaycastDistance) rayLength = minRaycastDistance;
 		
 		
 		// collider check
-		if (Physics.Raycast(outerRayPos01, rayDirForward, out rayHit, colliderSize, raycastLayers))
+		if (Physics.Raycast(outerRayPos01, rayDirForward, out rayHit, rayLength, raycastLayers))
 		{
 			pathBlocked = true;
 		}
-		else if (Physics.Raycast(outerRayPos02, rayDirForward, out rayHit, colliderSize, raycastLayers))
+		else if (Physics.Raycast(outerRayPos02, rayDirForward, out rayHit, rayLength, raycastLayers))
 		{
 			pathBlocked = true;
 		}
 		// driving path check
-		else if (Physics.Raycast(outerRayPos01, rayDirSteer, out rayHit, colliderSize, raycastLayers))
+		else if (Physics.Raycast(outerRayPos01, rayDirSteer, out rayHit, rayLength, raycastLayers))
 		{
 			pathBlocked = true;
 		}
-		else if (Physics.Raycast(outerRayPos02, rayDirSteer, out rayHit, colliderSize, raycastLayers))
+		else if (Physics.Raycast(outerRayPos02, rayDirSteer, out rayHit, rayLength, raycastLayers))
 		{
 			pathBlocked = true;
 		}

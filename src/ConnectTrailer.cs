@@ -28,13 +28,13 @@ public class ConnectTrailer : MonoBehaviour
         if (this.isDone || !this.taComponent.isPlayerInside || this.trailer.transform.parent == this.vehicle.transform || !this.vehicle.GetComponent(typeof (Carriage)))
             return;
         Carriage carriage = (Carriage) this.vehicle.GetComponent(typeof (Carriage));
-        float num1 = Vector3.Distance(carriage.anchor.position, this.trailer.transform.position);
+        float distance = Vector3.Distance(carriage.anchor.position, this.trailer.transform.position);
         // Coupling needs the anchor within 0.5 units of the trailer origin and headings less than
         // 60 degrees apart. It then happens once.
-        if (num1 >= 0.5f)
+        if (distance >= 0.5f)
             return;
-        float num2 = Vector3.Angle(this.vehicle.transform.forward, this.trailer.transform.forward);
-        if (num2 >= 60f)
+        float angle = Vector3.Angle(this.vehicle.transform.forward, this.trailer.transform.forward);
+        if (angle >= 60f)
             return;
         ((Carriage) this.vehicle.GetComponent(typeof (Carriage))).ConnectTrailer(this.trailer);
         this.isDone = true;

@@ -36,12 +36,12 @@ public class DistanceFromPath : MonoBehaviour {
 		// A random branch is picked among nextWaypoints. An empty or null slot leaves the current
 		// waypoint in place, so the same check repeats next frame.
 		int length = script.nextWaypoints.Length;
-		int num = Random.Range(0, length);
+		int randomIndex = Random.Range(0, length);
 		
 		int index = 0;
 		
 		foreach(GameObject wp in script.nextWaypoints) {
-			if(index == num || index == length) {
+			if(index == randomIndex || index == length) {
 				if(wp) {
 					wpForwardDir = wp.transform.position - waypoint.transform.position;
 					wpForwardDir = wpForwardDir.normalized;

@@ -199,16 +199,16 @@ public class GlobalVariables : MonoBehaviour {
 
 	public static bool AllMissionsCompleted(){
 
-		bool t = true;
+		bool allCompleted = true;
 
 		// Index 0 is skipped, so this is true only when missions 1 to 8 are all completed.
 		for(int i = 1; i <= missionStatus.Length-1; i++){
 			if(missionStatus[i] != LEVEL_STATUS_COMPLETED){
-				t = false;
+				allCompleted = false;
 			}
 		}
 
-		return t;
+		return allCompleted;
 	}
 
 	public static void ResetAllMissions(){

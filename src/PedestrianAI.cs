@@ -32,7 +32,7 @@ public class PedestrianAI : MonoBehaviour
 		{
 			// This is true when the roll is above 0.5, so about half of all pedestrians start by
 			// walking their path backwards.
-			if (1 > (0.5f >= randomNumber ? 1 : 0))
+			if (randomNumber > 0.5f)
 			{
 				this.reverse = true;
 			}
@@ -59,7 +59,7 @@ public class PedestrianAI : MonoBehaviour
 		Waypoint thisWaypoint = (Waypoint)this.waypoint.GetComponent(typeof(Waypoint));
 		var distanceToWaypoint = Vector3.Distance(this.transform.position, this.waypoint.transform.position);
 		{
-			if (1 > (distanceToWaypoint >= thisWaypoint.range ? 1 : 0))
+			if (distanceToWaypoint < thisWaypoint.range)
 			{
 				this.FindWaypoint();
 			}
@@ -77,7 +77,7 @@ public class PedestrianAI : MonoBehaviour
 
 	private void LookAtWaypoint()
 	{
-		var difference = this.waypoint.transform.position;
+		var waypointPosition = this.waypoint.transform.position;
 		Vector3 targetDir;
 		Vector3 newDir;
 		float ownHeight = this.transform.position.y;
@@ -86,13 +86,13 @@ public class PedestrianAI : MonoBehaviour
 		var levelledPosition = this.waypoint.transform.position;
 		levelledPosition.y = ownHeight;
 		this.waypoint.transform.position = levelledPosition;
-		targetDir = difference - this.transform.position;
+		targetDir = waypointPosition - this.transform.position;
 		// The turn is blended over several frames. At 60 fps the blend factor is about 0.17.
 		newDir = Vector3.Lerp(this.transform.forward, targetDir.normalized, UnityEngine.Time.deltaTime * 10);
 		{
 			// Blending between almost opposite directions gives a near-zero vector, so the code
 			// snaps to the target direction to give LookAt a usable heading.
-			if (1 > (newDir.magnitude >= 0.05f ? 1 : 0))
+			if (newDir.magnitude < 0.05f)
 			{
 				newDir = targetDir.normalized;
 			}
@@ -107,42 +107,42 @@ public class PedestrianAI : MonoBehaviour
 	/// </summary>
 	private bool FindWaypoint()
 	{
-		Waypoint findWaypoint = (Waypoint)this.waypoint.GetComponent(typeof(Waypoint));
-		GameObject[] countWaypoints = null;
+		Waypoint currentWaypoint = (Waypoint)this.waypoint.GetComponent(typeof(Waypoint));
+		GameObject[] candidates = null;
 		{
 			if (this.reverse)
 			{
-				countWaypoints = findWaypoint.prevWaypoints;
-				if (countWaypoints.Length == 0)
+				candidates = currentWaypoint.prevWaypoints;
+				if (candidates.Length == 0)
 				{
 					this.reverse = false;
-					countWaypoints = findWaypoint.nextWaypoints;
+					candidates = currentWaypoint.nextWaypoints;
 				}
 			}
 			else
 			{
-				countWaypoints = findWaypoint.nextWaypoints;
-				if (countWaypoints.Length == 0)
+				candidates = currentWaypoint.nextWaypoints;
+				if (candidates.Length == 0)
 				{
 					this.reverse = true;
-					countWaypoints = findWaypoint.prevWaypoints;
+					candidates = currentWaypoint.prevWaypoints;
 				}
 			}
 		}
 		{
-			if (countWaypoints.Length == 0)
+			if (candidates.Length == 0)
 			{
 				this.waypoint = null;
 			}
 			else
 			{
 				// The int overload excludes the maximum, so the index is 0 to length-1.
-				int waypointChance = UnityEngine.Random.Range(0, countWaypoints.Length);
-				int tempCounter = 0;
-				foreach (GameObject waypointObj in countWaypoints)
+				int randomIndex = UnityEngine.Random.Range(0, candidates.Length);
+				int index = 0;
+				foreach (GameObject waypointObj in candidates)
 				{
 					{
-						if (tempCounter == waypointChance || tempCounter == countWaypoints.Length)
+						if (index == randomIndex || index == candidates.Length)
 						{
 							if (waypointObj != null)
 							{
@@ -151,7 +151,7 @@ public class PedestrianAI : MonoBehaviour
 							}
 						}
 					}
-					tempCounter += 1;
+					index += 1;
 				}
 			}
 		}
@@ -171,7 +171,7 @@ public class PedestrianAI : MonoBehaviour
 			float distanceBetween = Vector3.Distance(this.transform.position, gameObject.transform.position);
 			{
 				// The comparison is strict, so on a tie the waypoint found first wins.
-				if (1 > (distanceBetween >= nearestDistance ? 1 : 0))
+				if (distanceBetween < nearestDistance)
 				{
 					nearestWaypoint = gameObject.gameObject;
 					nearestDistance = distanceBetween;

@@ -64,7 +64,7 @@ public class PedestrianManager : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (!(checkTimer <= Time.fixedTime))
+		if (checkTimer > Time.fixedTime)
 		{
 			return;
 		}
@@ -108,10 +108,10 @@ public class PedestrianManager : MonoBehaviour
 			return;
 		}
 		int randomRange = UnityEngine.Random.Range(0, prefabs.Length);
-		GameObject gameObject = prefabs[randomRange];
+		GameObject prefab = prefabs[randomRange];
 		// Raises the pedestrian 0.25 units above the waypoint.
-		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(gameObject, sp.transform.position + new Vector3(0f, 0.25f, 0f), sp.transform.rotation);
-		pedestrians.Push(obj);
+		GameObject pedestrian = (GameObject)UnityEngine.Object.Instantiate(prefab, sp.transform.position + new Vector3(0f, 0.25f, 0f), sp.transform.rotation);
+		pedestrians.Push(pedestrian);
 	}
 
 	public virtual UnityScript.Lang.Array FindSpawnPoints(int count)
@@ -119,42 +119,40 @@ public class PedestrianManager : MonoBehaviour
 		GameObject vehicle = ((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).vehicle;
 		// The search sphere is centred ahead of the vehicle at twice its speed, clamped to
 		// 20..100, e.g. speed 30 gives 60.
-		float num = ((Vehicle)vehicle.GetComponent(typeof(Vehicle))).currentSpeed * 2;
-		if (!(num >= minSphereDistance))
+		float sphereDistance = ((Vehicle)vehicle.GetComponent(typeof(Vehicle))).currentSpeed * 2;
+		if (sphereDistance < minSphereDistance)
 		{
-			num = minSphereDistance;
+			sphereDistance = minSphereDistance;
 		}
-		if (!(num <= maxSphereDistance))
+		if (sphereDistance > maxSphereDistance)
 		{
-			num = maxSphereDistance;
+			sphereDistance = maxSphereDistance;
 		}
-		Vector3 val = vehicle.transform.position + vehicle.transform.forward * num;
-		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
-		foreach (Collider collider in Physics.OverlapSphere(val, sphereRadius))
+		Vector3 sphereCenter = vehicle.transform.position + vehicle.transform.forward * sphereDistance;
+		UnityScript.Lang.Array candidates = new UnityScript.Lang.Array();
+		foreach (Collider collider in Physics.OverlapSphere(sphereCenter, sphereRadius))
 		{
-			float num2;
 			if (collider.tag != "CivilianWaypoint")
 			{
 				continue;
 			}
-			num2 = Vector3.Distance(vehicle.transform.position, collider.transform.position);
+			float playerDistance = Vector3.Distance(vehicle.transform.position, collider.transform.position);
 			// Keeps only waypoints strictly between minPlayerDistance and maxPlayerDistance from
 			// the vehicle, 80..200 by default.
-			if (!(num2 <= minPlayerDistance) && !(num2 >= maxPlayerDistance))
+			if (playerDistance > minPlayerDistance && playerDistance < maxPlayerDistance)
 			{
-				GameObject gameObject = collider.gameObject;
-				array.Push(gameObject);
+				candidates.Push(collider.gameObject);
 			}
 		}
-		if (array.length == 0)
+		if (candidates.length == 0)
 		{
 			return null;
 		}
 		// Shuffled so the first count points picked differ between checks.
-		randomizeArray(array);
+		randomizeArray(candidates);
 		int found = 0;
 		UnityScript.Lang.Array result = new UnityScript.Lang.Array();
-		foreach (GameObject spawnPoint in array)
+		foreach (GameObject spawnPoint in candidates)
 		{
 			float distance = Vector3.Distance(Camera.main.transform.position, spawnPoint.transform.position);
 			Plane[] planes = GeometryUtility.CalculateFrustumPlanes(Camera.main);
@@ -163,8 +161,8 @@ public class PedestrianManager : MonoBehaviour
 			if (GeometryUtility.TestPlanesAABB(planes, spawnPoint.collider.bounds))
 			{
 				RaycastHit hitInfo = default(RaycastHit);
-				Vector3 normalized = (spawnPoint.transform.position - Camera.main.transform.position).normalized;
-				if (!Physics.Raycast(Camera.main.transform.position, normalized, out hitInfo, distance - 1f))
+				Vector3 direction = (spawnPoint.transform.position - Camera.main.transform.position).normalized;
+				if (!Physics.Raycast(Camera.main.transform.position, direction, out hitInfo, distance - 1f))
 				{
 					continue;
 				}
@@ -182,16 +180,16 @@ public class PedestrianManager : MonoBehaviour
 	public virtual void RemoveFarPedestrians()
 	{
 		// Walks backwards so RemoveAt does not shift entries not yet visited.
-		for (int num = pedestrians.length - 1; num >= 0; num--)
+		for (int i = pedestrians.length - 1; i >= 0; i--)
 		{
-			GameObject gameObject = (GameObject)pedestrians[num];
-			float num2 = Vector3.Distance(Camera.main.transform.position, gameObject.transform.position);
+			GameObject pedestrian = (GameObject)pedestrians[i];
+			float distance = Vector3.Distance(Camera.main.transform.position, pedestrian.transform.position);
 			// Pedestrians beyond despawnDistance from the camera, 200 by default, are destroyed
 			// and removed from the list.
-			if (!(num2 <= despawnDistance))
+			if (distance > despawnDistance)
 			{
-				UnityEngine.Object.Destroy((UnityEngine.Object)pedestrians[num]);
-				pedestrians.RemoveAt(num);
+				UnityEngine.Object.Destroy(pedestrian);
+				pedestrians.RemoveAt(i);
 			}
 		}
 	}
@@ -207,13 +205,13 @@ public class PedestrianManager : MonoBehaviour
 
 	public virtual void RemovePedestrian(GameObject p)
 	{
-		for (int num = pedestrians.length - 1; num >= 0; num--)
+		for (int i = pedestrians.length - 1; i >= 0; i--)
 		{
-			GameObject gameObject = (GameObject)pedestrians[num];
-			if (p == gameObject)
+			GameObject pedestrian = (GameObject)pedestrians[i];
+			if (p == pedestrian)
 			{
-				UnityEngine.Object.Destroy((UnityEngine.Object)pedestrians[num]);
-				pedestrians.RemoveAt(num);
+				UnityEngine.Object.Destroy(pedestrian);
+				pedestrians.RemoveAt(i);
 			}
 		}
 	}

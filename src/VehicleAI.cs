@@ -80,13 +80,13 @@ public class VehicleAI : MonoBehaviour
 		{
 			// Once there is no waypoint, or the path is finished, the vehicle holds straight with
 			// the brake on.
-			if (this.waypoint != null && 1 > (this.pathFinished ? 1 : 0))
+			if (this.waypoint != null && !this.pathFinished)
 			{
 				this.NavigateTowardsWaypoint();
 				{
 					// Raycasts and the light check run at most once every checkPathFrequency
 					// seconds (0.3 by default), not every frame.
-					if (1 > (this.checkPathTimer >= Time.fixedTime ? 1 : 0))
+					if (this.checkPathTimer < Time.fixedTime)
 					{
 						this.CheckPath();
 						this.checkPathTimer = Time.fixedTime + this.checkPathFrequency;
@@ -95,7 +95,7 @@ public class VehicleAI : MonoBehaviour
 				{
 					// When blocked, the planned throttle and brake are overridden, but the
 					// steering last applied is kept.
-					if (1 > (this.pathBlocked ? 1 : 0))
+					if (!this.pathBlocked)
 					{
 						this.vehicleScript.SetSteer(this.plannedSteering);
 						this.vehicleScript.SetThrottle(this.plannedThrottle);
@@ -143,10 +143,10 @@ public class VehicleAI : MonoBehaviour
 					// On reaching the waypoint's range, the vehicle moves to the next one. With no
 					// next one it is removed through the manager, or destroyed if there is no
 					// manager.
-					if (1 > (distanceToWaypoint >= thisWaypoint.range ? 1 : 0))
+					if (distanceToWaypoint < thisWaypoint.range)
 					{
 						{
-							if (1 > (this.FindWaypoint() ? 1 : 0))
+							if (!this.FindWaypoint())
 							{
 								{
 									if (this.vehicleManager)
@@ -177,7 +177,7 @@ public class VehicleAI : MonoBehaviour
 							// Inside the current steering range the vehicle drives on. Otherwise
 							// it backs up with opposite lock. Example: a range of 30 with the
 							// target 45 degrees to the right means reversing.
-							if (1 > (targetAngle >= this.vehicleScript.currentSteerRatio ? 1 : 0))
+							if (targetAngle < this.vehicleScript.currentSteerRatio)
 							{
 								this.plannedSteering = targetLocalPos.x;
 								this.plannedThrottle = 1;
@@ -197,7 +197,7 @@ public class VehicleAI : MonoBehaviour
 							// Only above a currentSpeed of 10: if the vehicle is moving against
 							// the planned throttle, it brakes first and the delay is cleared so it
 							// replans next frame.
-							if (1 > (10 >= this.vehicleScript.currentSpeed ? 1 : 0))
+							if (this.vehicleScript.currentSpeed > 10)
 							{
 								{
 									if ((this.vehicleScript.currentVelocity < -0.1f && this.plannedThrottle > 0) || (this.vehicleScript.currentVelocity > 0.1f && this.plannedThrottle < 0))
@@ -224,7 +224,7 @@ public class VehicleAI : MonoBehaviour
 							{
 								this.plannedThrottle = 0;
 								{
-									if (1 > (this.waypointSpeed * 1.25f >= this.vehicleScript.currentSpeed ? 1 : 0))
+									if (this.waypointSpeed * 1.25f < this.vehicleScript.currentSpeed)
 									{
 										this.plannedBraking = true;
 									}
@@ -267,11 +267,11 @@ public class VehicleAI : MonoBehaviour
 		Vector3 rayDirection = default(Vector3);
 		// Ray length is the rigidbody speed clamped to [min, max]. With defaults, 25 becomes 10
 		// and 0.3 becomes 1.
-		float vel = this.rigidbody.velocity.magnitude;
+		float rayLength = this.rigidbody.velocity.magnitude;
 		RaycastHit hit = default(RaycastHit);
 		{
 			// When moving backwards faster than 0.1, the rays are cast from the rear point.
-			if (1 > (this.vehicleScript.currentVelocity >= -0.1f ? 1 : 0))
+			if (this.vehicleScript.currentVelocity < -0.1f)
 			{
 				startPoint = this.rearRaycastPoint.transform.position;
 				// Three parallel rays, 2 units apart sideways, bent towards the current steering.
@@ -288,20 +288,20 @@ public class VehicleAI : MonoBehaviour
 			}
 		}
 		{
-			if (1 > (this.maxRaycastDistance >= vel ? 1 : 0))
+			if (rayLength > this.maxRaycastDistance)
 			{
-				vel = this.maxRaycastDistance;
+				rayLength = this.maxRaycastDistance;
 			}
 			else
 			{
-				if (1 > (vel >= this.minRaycastDistance ? 1 : 0))
+				if (rayLength < this.minRaycastDistance)
 				{
-					vel = this.minRaycastDistance;
+					rayLength = this.minRaycastDistance;
 				}
 			}
 		}
 		{
-			if (Physics.Raycast(startPoint, rayDirection, out hit, vel, (int)this.raycastLayers) || Physics.Raycast(leftPoint, rayDirection, out hit, vel, (int)this.raycastLayers) || Physics.Raycast(rightPoint, rayDirection, out hit, vel, (int)this.raycastLayers))
+			if (Physics.Raycast(startPoint, rayDirection, out hit, rayLength, (int)this.raycastLayers) || Physics.Raycast(leftPoint, rayDirection, out hit, rayLength, (int)this.raycastLayers) || Physics.Raycast(rightPoint, rayDirection, out hit, rayLength, (int)this.raycastLayers))
 			{
 				this.pathBlocked = true;
 			}
@@ -314,20 +314,20 @@ public class VehicleAI : MonoBehaviour
 
 	private bool FindWaypoint()
 	{
-		Waypoint findWaypoint = (Waypoint)this.waypoint.GetComponent(typeof(Waypoint));
-		int counter = 0;
-		int randomWaypoint = 0;
-		GameObject[] countWaypoints = null;
+		Waypoint currentWaypoint = (Waypoint)this.waypoint.GetComponent(typeof(Waypoint));
+		int count = 0;
+		int randomIndex = 0;
+		GameObject[] nextWaypoints = null;
 		{
-			if (findWaypoint != null)
+			if (currentWaypoint != null)
 			{
-				countWaypoints = findWaypoint.nextWaypoints;
-				counter = countWaypoints.Length;
-				randomWaypoint = UnityEngine.Random.Range(0, counter);
+				nextWaypoints = currentWaypoint.nextWaypoints;
+				count = nextWaypoints.Length;
+				randomIndex = UnityEngine.Random.Range(0, count);
 				{
 					// An empty nextWaypoints marks the route finished, so the caller removes the
 					// vehicle.
-					if (1 > (0 != counter ? 1 : 0))
+					if (count == 0)
 					{
 						{
 							this.pathFinished = true;
@@ -335,11 +335,11 @@ public class VehicleAI : MonoBehaviour
 						}
 					}
 				}
-				int tempCounter = 0;
-				foreach (GameObject waypointObj in findWaypoint.nextWaypoints)
+				int index = 0;
+				foreach (GameObject waypointObj in currentWaypoint.nextWaypoints)
 				{
 					{
-						if (tempCounter == randomWaypoint || tempCounter == counter)
+						if (index == randomIndex || index == count)
 						{
 							if (waypointObj != null)
 							{
@@ -352,7 +352,7 @@ public class VehicleAI : MonoBehaviour
 							}
 						}
 					}
-					tempCounter += 1;
+					index += 1;
 				}
 				this.pathFinished = true;
 				return false;
@@ -371,7 +371,7 @@ public class VehicleAI : MonoBehaviour
 		{
 			float distanceBetween = Vector3.Distance(this.transform.position, gameObject.transform.position);
 			{
-				if (1 > (distanceBetween >= nearestDistance ? 1 : 0))
+				if (distanceBetween < nearestDistance)
 				{
 					nearestWaypoint = gameObject.gameObject;
 					nearestDistance = distanceBetween;

@@ -63,7 +63,7 @@ public class VehicleManager : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (!(checkTimer <= Time.fixedTime))
+		if (checkTimer > Time.fixedTime)
 		{
 			return;
 		}
@@ -107,11 +107,11 @@ public class VehicleManager : MonoBehaviour
 			return;
 		}
 		int randomRange = UnityEngine.Random.Range(0, prefabs.Length);
-		GameObject gameObject = prefabs[randomRange];
+		GameObject prefab = prefabs[randomRange];
 		// Drops the vehicle to the bottom of the spawn collider plus 0.25, e.g. a collider 4 high
 		// lowers it by 1.75.
-		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(gameObject, sp.transform.position - new Vector3(0f, sp.collider.bounds.size.y / 2 - 0.25f, 0f), sp.transform.rotation);
-		vehicles.Push(obj);
+		GameObject vehicle = (GameObject)UnityEngine.Object.Instantiate(prefab, sp.transform.position - new Vector3(0f, sp.collider.bounds.size.y / 2 - 0.25f, 0f), sp.transform.rotation);
+		vehicles.Push(vehicle);
 	}
 
 	public virtual UnityScript.Lang.Array FindSpawnPoints(int count)
@@ -119,41 +119,39 @@ public class VehicleManager : MonoBehaviour
 		GameObject vehicle = ((InGameGUI)Camera.main.GetComponent(typeof(InGameGUI))).vehicle;
 		// The search sphere is centred ahead of the player at twice its speed, clamped to 20..100,
 		// inside a radius of 150.
-		float num = ((Vehicle)vehicle.GetComponent(typeof(Vehicle))).currentSpeed * 2;
-		if (!(num >= minSphereDistance))
+		float sphereDistance = ((Vehicle)vehicle.GetComponent(typeof(Vehicle))).currentSpeed * 2;
+		if (sphereDistance < minSphereDistance)
 		{
-			num = minSphereDistance;
+			sphereDistance = minSphereDistance;
 		}
-		if (!(num <= maxSphereDistance))
+		if (sphereDistance > maxSphereDistance)
 		{
-			num = maxSphereDistance;
+			sphereDistance = maxSphereDistance;
 		}
-		Vector3 val = vehicle.transform.position + vehicle.transform.forward * num;
-		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
-		foreach (Collider collider in Physics.OverlapSphere(val, sphereRadius))
+		Vector3 sphereCenter = vehicle.transform.position + vehicle.transform.forward * sphereDistance;
+		UnityScript.Lang.Array candidates = new UnityScript.Lang.Array();
+		foreach (Collider collider in Physics.OverlapSphere(sphereCenter, sphereRadius))
 		{
-			float num2;
 			if (collider.tag != "VehicleSpawnPoint")
 			{
 				continue;
 			}
-			num2 = Vector3.Distance(vehicle.transform.position, collider.transform.position);
+			float playerDistance = Vector3.Distance(vehicle.transform.position, collider.transform.position);
 			// Keeps only spawn points strictly between 80 and 200 units from the player by
 			// default.
-			if (!(num2 <= minPlayerDistance) && !(num2 >= maxPlayerDistance))
+			if (playerDistance > minPlayerDistance && playerDistance < maxPlayerDistance)
 			{
-				GameObject gameObject = collider.gameObject;
-				array.Push(gameObject);
+				candidates.Push(collider.gameObject);
 			}
 		}
-		if (array.length == 0)
+		if (candidates.length == 0)
 		{
 			return null;
 		}
-		randomizeArray(array);
+		randomizeArray(candidates);
 		int found = 0;
 		UnityScript.Lang.Array result = new UnityScript.Lang.Array();
-		foreach (GameObject spawnPoint in array)
+		foreach (GameObject spawnPoint in candidates)
 		{
 			TriggerArea area = (TriggerArea)spawnPoint.GetComponent(typeof(TriggerArea));
 			// Skips spawn points whose trigger area already holds an AI vehicle or the player, so
@@ -169,8 +167,8 @@ public class VehicleManager : MonoBehaviour
 			if (GeometryUtility.TestPlanesAABB(planes, spawnPoint.collider.bounds))
 			{
 				RaycastHit hitInfo = default(RaycastHit);
-				Vector3 normalized = (spawnPoint.transform.position - Camera.main.transform.position).normalized;
-				if (!Physics.Raycast(Camera.main.transform.position, normalized, out hitInfo, distance) || hitInfo.collider == spawnPoint.collider)
+				Vector3 direction = (spawnPoint.transform.position - Camera.main.transform.position).normalized;
+				if (!Physics.Raycast(Camera.main.transform.position, direction, out hitInfo, distance) || hitInfo.collider == spawnPoint.collider)
 				{
 					continue;
 				}
@@ -189,16 +187,16 @@ public class VehicleManager : MonoBehaviour
 	{
 		// Walks backwards so RemoveAt does not shift entries not yet visited; destroyed entries
 		// are skipped.
-		for (int num = vehicles.length - 1; num >= 0; num--)
+		for (int i = vehicles.length - 1; i >= 0; i--)
 		{
-			GameObject gameObject = (GameObject)vehicles[num];
-			if (gameObject)
+			GameObject vehicle = (GameObject)vehicles[i];
+			if (vehicle)
 			{
-				float num2 = Vector3.Distance(Camera.main.transform.position, gameObject.transform.position);
-				if (!(num2 <= despawnDistance))
+				float distance = Vector3.Distance(Camera.main.transform.position, vehicle.transform.position);
+				if (distance > despawnDistance)
 				{
-					UnityEngine.Object.Destroy((UnityEngine.Object)vehicles[num]);
-					vehicles.RemoveAt(num);
+					UnityEngine.Object.Destroy(vehicle);
+					vehicles.RemoveAt(i);
 				}
 			}
 		}
@@ -218,13 +216,13 @@ public class VehicleManager : MonoBehaviour
 
 	public virtual void RemoveVehicle(GameObject v)
 	{
-		for (int num = vehicles.length - 1; num >= 0; num--)
+		for (int i = vehicles.length - 1; i >= 0; i--)
 		{
-			GameObject gameObject = (GameObject)vehicles[num];
-			if (v == gameObject)
+			GameObject vehicle = (GameObject)vehicles[i];
+			if (v == vehicle)
 			{
-				UnityEngine.Object.Destroy((UnityEngine.Object)vehicles[num]);
-				vehicles.RemoveAt(num);
+				UnityEngine.Object.Destroy(vehicle);
+				vehicles.RemoveAt(i);
 			}
 		}
 	}
