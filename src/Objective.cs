@@ -210,8 +210,8 @@ public class Objective : MonoBehaviour
 		isCompleted = true;
 		isActive = false;
 		Debug.Log("Ad is shown here and objective complete");
-		GameObject gameObject = GameObject.Find("AdvertPlugin");
-		((AdMobUIManager)gameObject.GetComponent(typeof(AdMobUIManager))).displayAd = true;
+		GameObject advertPlugin = GameObject.Find("AdvertPlugin");
+		((AdMobUIManager)advertPlugin.GetComponent(typeof(AdMobUIManager))).displayAd = true;
 	}
 
 	public virtual void completeGame()

@@ -28,7 +28,7 @@ public class PedestrianAI : MonoBehaviour
 	{
 		this.pedestrianManager = GlobalVariables.pedestrianManager;
 		this.controller = (CharacterController)this.transform.GetComponent(typeof(CharacterController));
-		float randomNumber = UnityEngine.Random.Range((float)0, (float)1);
+		float randomNumber = UnityEngine.Random.Range(0f, 1f);
 		{
 			// This is true when the roll is above 0.5, so about half of all pedestrians start by
 			// walking their path backwards.
@@ -166,14 +166,14 @@ public class PedestrianAI : MonoBehaviour
 		GameObject[] foundWaypoints = GameObject.FindGameObjectsWithTag("CivilianWaypoint");
 		float nearestDistance = 10000;
 		GameObject nearestWaypoint = null;
-		foreach (GameObject gameObject in foundWaypoints)
+		foreach (GameObject foundWaypoint in foundWaypoints)
 		{
-			float distanceBetween = Vector3.Distance(this.transform.position, gameObject.transform.position);
+			float distanceBetween = Vector3.Distance(this.transform.position, foundWaypoint.transform.position);
 			{
 				// The comparison is strict, so on a tie the waypoint found first wins.
 				if (distanceBetween < nearestDistance)
 				{
-					nearestWaypoint = gameObject.gameObject;
+					nearestWaypoint = foundWaypoint;
 					nearestDistance = distanceBetween;
 				}
 			}

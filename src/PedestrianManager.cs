@@ -160,7 +160,7 @@ public class PedestrianManager : MonoBehaviour
 			// of it, meaning it is hidden behind geometry.
 			if (GeometryUtility.TestPlanesAABB(planes, spawnPoint.collider.bounds))
 			{
-				RaycastHit hitInfo = default(RaycastHit);
+				RaycastHit hitInfo;
 				Vector3 direction = (spawnPoint.transform.position - Camera.main.transform.position).normalized;
 				if (!Physics.Raycast(Camera.main.transform.position, direction, out hitInfo, distance - 1f))
 				{

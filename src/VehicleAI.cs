@@ -261,14 +261,14 @@ public class VehicleAI : MonoBehaviour
 				this.tlStatus = -1;
 			}
 		}
-		Vector3 startPoint = default(Vector3);
-		Vector3 leftPoint = default(Vector3);
-		Vector3 rightPoint = default(Vector3);
-		Vector3 rayDirection = default(Vector3);
+		Vector3 startPoint;
+		Vector3 leftPoint;
+		Vector3 rightPoint;
+		Vector3 rayDirection;
 		// Ray length is the rigidbody speed clamped to [min, max]. With defaults, 25 becomes 10
 		// and 0.3 becomes 1.
 		float rayLength = this.rigidbody.velocity.magnitude;
-		RaycastHit hit = default(RaycastHit);
+		RaycastHit hit;
 		{
 			// When moving backwards faster than 0.1, the rays are cast from the rear point.
 			if (this.vehicleScript.currentVelocity < -0.1f)
@@ -277,14 +277,14 @@ public class VehicleAI : MonoBehaviour
 				// Three parallel rays, 2 units apart sideways, bent towards the current steering.
 				leftPoint = this.rearRaycastPoint.transform.position - this.transform.right * 2;
 				rightPoint = this.rearRaycastPoint.transform.position + this.transform.right * 2;
-				rayDirection = (Vector3.Normalize(((this.transform.forward * -1) + (this.transform.right * this.vehicleScript.steer))));
+				rayDirection = Vector3.Normalize(this.transform.forward * -1 + this.transform.right * this.vehicleScript.steer);
 			}
 			else
 			{
 				startPoint = this.frontRaycastPoint.transform.position;
 				leftPoint = this.frontRaycastPoint.transform.position - this.transform.right * 2;
 				rightPoint = this.frontRaycastPoint.transform.position + this.transform.right * 2;
-				rayDirection = (Vector3.Normalize(((this.transform.forward) + (this.transform.right * this.vehicleScript.steer))));
+				rayDirection = Vector3.Normalize(this.transform.forward + this.transform.right * this.vehicleScript.steer);
 			}
 		}
 		{
@@ -301,7 +301,7 @@ public class VehicleAI : MonoBehaviour
 			}
 		}
 		{
-			if (Physics.Raycast(startPoint, rayDirection, out hit, rayLength, (int)this.raycastLayers) || Physics.Raycast(leftPoint, rayDirection, out hit, rayLength, (int)this.raycastLayers) || Physics.Raycast(rightPoint, rayDirection, out hit, rayLength, (int)this.raycastLayers))
+			if (Physics.Raycast(startPoint, rayDirection, out hit, rayLength, this.raycastLayers) || Physics.Raycast(leftPoint, rayDirection, out hit, rayLength, this.raycastLayers) || Physics.Raycast(rightPoint, rayDirection, out hit, rayLength, this.raycastLayers))
 			{
 				this.pathBlocked = true;
 			}
@@ -367,13 +367,13 @@ public class VehicleAI : MonoBehaviour
 		GameObject[] foundWaypoints = GameObject.FindGameObjectsWithTag("VehicleWaypoint");
 		float nearestDistance = 10000f;
 		GameObject nearestWaypoint = null;
-		foreach (GameObject gameObject in foundWaypoints)
+		foreach (GameObject foundWaypoint in foundWaypoints)
 		{
-			float distanceBetween = Vector3.Distance(this.transform.position, gameObject.transform.position);
+			float distanceBetween = Vector3.Distance(this.transform.position, foundWaypoint.transform.position);
 			{
 				if (distanceBetween < nearestDistance)
 				{
-					nearestWaypoint = gameObject.gameObject;
+					nearestWaypoint = foundWaypoint;
 					nearestDistance = distanceBetween;
 				}
 			}

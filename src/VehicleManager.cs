@@ -166,7 +166,7 @@ public class VehicleManager : MonoBehaviour
 			// than the point itself before reaching it.
 			if (GeometryUtility.TestPlanesAABB(planes, spawnPoint.collider.bounds))
 			{
-				RaycastHit hitInfo = default(RaycastHit);
+				RaycastHit hitInfo;
 				Vector3 direction = (spawnPoint.transform.position - Camera.main.transform.position).normalized;
 				if (!Physics.Raycast(Camera.main.transform.position, direction, out hitInfo, distance) || hitInfo.collider == spawnPoint.collider)
 				{
