@@ -78,9 +78,8 @@ public class TrafficLight : MonoBehaviour
                 this.redLight2.renderer.enabled = false;
             if (this.yellowLight2)
                 this.yellowLight2.renderer.enabled = false;
-            if (!this.greenLight2)
-                return;
-            this.greenLight2.renderer.enabled = false;
+            if (this.greenLight2)
+                this.greenLight2.renderer.enabled = false;
         }
         else if (this.status == 0)
         {
@@ -94,9 +93,8 @@ public class TrafficLight : MonoBehaviour
                 this.redLight2.renderer.enabled = true;
             if (this.yellowLight2)
                 this.yellowLight2.renderer.enabled = false;
-            if (!this.greenLight2)
-                return;
-            this.greenLight2.renderer.enabled = false;
+            if (this.greenLight2)
+                this.greenLight2.renderer.enabled = false;
         }
         else if (this.status == 1)
         {
@@ -110,9 +108,8 @@ public class TrafficLight : MonoBehaviour
                 this.redLight2.renderer.enabled = true;
             if (this.yellowLight2)
                 this.yellowLight2.renderer.enabled = true;
-            if (!this.greenLight2)
-                return;
-            this.greenLight2.renderer.enabled = false;
+            if (this.greenLight2)
+                this.greenLight2.renderer.enabled = false;
         }
         else if (this.status == 2)
         {
@@ -126,9 +123,8 @@ public class TrafficLight : MonoBehaviour
                 this.redLight2.renderer.enabled = false;
             if (this.yellowLight2)
                 this.yellowLight2.renderer.enabled = false;
-            if (!this.greenLight2)
-                return;
-            this.greenLight2.renderer.enabled = true;
+            if (this.greenLight2)
+                this.greenLight2.renderer.enabled = true;
         }
         else if (this.status == 3)
         {
@@ -142,9 +138,8 @@ public class TrafficLight : MonoBehaviour
                 this.redLight2.renderer.enabled = false;
             if (this.yellowLight2)
                 this.yellowLight2.renderer.enabled = true;
-            if (!this.greenLight2)
-                return;
-            this.greenLight2.renderer.enabled = false;
+            if (this.greenLight2)
+                this.greenLight2.renderer.enabled = false;
         }
         else
         {
@@ -158,9 +153,8 @@ public class TrafficLight : MonoBehaviour
                 this.redLight2.renderer.enabled = true;
             if (this.yellowLight2)
                 this.yellowLight2.renderer.enabled = false;
-            if (!this.greenLight2)
-                return;
-            this.greenLight2.renderer.enabled = false;
+            if (this.greenLight2)
+                this.greenLight2.renderer.enabled = false;
         }
     }
 

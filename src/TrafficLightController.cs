@@ -36,9 +36,8 @@ public class TrafficLightController : MonoBehaviour
             ++this.numberOfGroups;
         if (this.trafficLightGroup3.Length > 0)
             ++this.numberOfGroups;
-        if (this.trafficLightGroup4.Length <= 0)
-            return;
-        ++this.numberOfGroups;
+        if (this.trafficLightGroup4.Length > 0)
+            ++this.numberOfGroups;
     }
 
     public virtual void Update()
