@@ -42,7 +42,7 @@ public class LevelController : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		GlobalVariables.SetLevelController((LevelController)null);
+		GlobalVariables.SetLevelController(null);
 	}
 
 	public virtual void Main()

@@ -69,7 +69,7 @@ public class MissionController : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		GlobalVariables.SetMissionController((MissionController)null);
+		GlobalVariables.SetMissionController(null);
 	}
 
 	/// <summary>

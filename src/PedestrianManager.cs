@@ -79,7 +79,7 @@ public class PedestrianManager : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		GlobalVariables.SetPedestrianManager((PedestrianManager)null);
+		GlobalVariables.SetPedestrianManager(null);
 	}
 
 	public virtual void SpawnPedestrians(int count)

@@ -41,7 +41,7 @@ public class TrafficLight : MonoBehaviour
         if (triggerArea.enter && (triggerArea.enter.tag == "AI" || triggerArea.enter.GetComponent(typeof (VehicleAI)) != null))
             ((VehicleAI) triggerArea.enter.GetComponent(typeof (VehicleAI))).checkTrafficLight = this.gameObject;
         if (triggerArea.leave && (triggerArea.leave.tag == "AI" || triggerArea.leave.GetComponent(typeof (VehicleAI)) != null))
-            ((VehicleAI) triggerArea.leave.GetComponent(typeof (VehicleAI))).checkTrafficLight = (GameObject) null;
+            ((VehicleAI) triggerArea.leave.GetComponent(typeof (VehicleAI))).checkTrafficLight = null;
         TriggerArea triggerArea1 = (TriggerArea) this.playerDetector1.GetComponent(typeof (TriggerArea));
         TriggerArea triggerArea2 = (TriggerArea) this.playerDetector2.GetComponent(typeof (TriggerArea));
         // Direction is set only while exactly one detector holds the player. With both or neither,

@@ -78,7 +78,7 @@ public class VehicleManager : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		GlobalVariables.SetVehicleManager((VehicleManager)null);
+		GlobalVariables.SetVehicleManager(null);
 	}
 
 	public virtual void SpawnVehicles(int count)
